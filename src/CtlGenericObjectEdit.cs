@@ -244,6 +244,10 @@ namespace Dravidor.Cooperative.WindowsUI
                     return new CtlDataTypeDropDown();
                 case DataTypeEnum.MultilineText:
                     return new CtlDataTypeMultilineText();
+                case DataTypeEnum.TextualShort:
+                case DataTypeEnum.TextualFixed:
+                case DataTypeEnum.TextualObservation:
+                    return new CtlDataTypeText();
                 case DataTypeEnum.Email:
                 case DataTypeEnum.Url:
                     return new CtlDataTypeUrl();

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Dravidor.Cooperative.Business;
+using Dravidor.Cooperative.WindowsUI.Base;
 using Dravidor.Windows;
 using Dravidor.Windows.Csla;
 
@@ -194,7 +195,7 @@ namespace Dravidor.Cooperative.WindowsUI
         private void CreateReport(object sender, EventArgs e)
         {
             // The task is not awaited, so the form stays usable while the report is created.
-            _ = m_formReportTemplateBase.CreateReportAsync(ReportTemplate, viewReport: false);
+            _ = m_formReportTemplateBase.CreateReportAsync(ReportTemplate, showSaveFileDialog: false);
         }
 
         /// <summary>

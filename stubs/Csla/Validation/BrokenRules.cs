@@ -1,0 +1,44 @@
+// Stand-in for CSLA .NET (not the real library): broken validation rules.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Csla.Validation
+{
+    public enum RuleSeverity
+    {
+        Error,
+        Warning,
+        Information
+    }
+
+    public class BrokenRule
+    {
+        public string Property { get; internal set; }
+        public string Description { get; internal set; }
+        public RuleSeverity Severity { get; internal set; }
+
+        public override string ToString() => Description;
+    }
+
+    public class BrokenRulesCollection : List<BrokenRule>
+    {
+        public string GetFirstMessage(string property)
+        {
+            return this.Where(r => r.Property == property).OrderBy(r => r.Severity).Select(r => r.Description).FirstOrDefault();
+        }
+
+        public int ErrorCount => this.Count(r => r.Severity == RuleSeverity.Error);
+
+        public override string ToString()
+        {
+            return string.Join(Environment.NewLine, this.Where(r => r.Severity == RuleSeverity.Error).Select(r => r.Description));
+        }
+    }
+
+    /// <summary>Thrown when an invalid object is saved.</summary>
+    public class ValidationException : Exception
+    {
+        public ValidationException(string message) : base(message) { }
+    }
+}
