@@ -49,6 +49,8 @@ namespace Dravidor.Cooperative.WindowsUI
                     if (Controls[i] != pnlTop)
                         Controls.RemoveAt(i);
                 }
+                // The removed editors are dropped too, so the next object gets new ones.
+                m_controls.Clear();
 
                 pnlTop.Visible = false;
 

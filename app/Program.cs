@@ -1,0 +1,52 @@
+using System;
+using System.Windows.Forms;
+using Dravidor.Cooperative.Business;
+using Dravidor.Cooperative.WindowsUI;
+
+namespace Dravidor.Cooperative
+{
+    public static class Program
+    {
+        public const string ProductName = "Cooperative";
+
+        [STAThread]
+        public static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            if (!SetUp())
+                return;
+
+            Application.Run(new FormMain());
+        }
+
+        /// <summary>
+        /// Chooses the connection, brings the database up to the scripts and hands the program's
+        /// window openers to the user interface. False when the user cancelled.
+        /// </summary>
+        public static bool SetUp()
+        {
+            if (string.IsNullOrEmpty(ConnectionStringHelper.CurrentConnectionStringInstance.ConnectionString)
+                && CoUIHelper.SelectConnectionString(ProductName, true) == null)
+                return false;
+
+            DatabaseUpdater databaseUpdater = new DatabaseUpdater();
+            if (databaseUpdater.DatabaseVersion < databaseUpdater.ScriptVersion)
+            {
+                using (FormDatabaseUpdater form = new FormDatabaseUpdater(databaseUpdater))
+                {
+                    if (form.ShowDialog() != DialogResult.OK)
+                        return false;
+                }
+            }
+
+            // A load failure is shown here; the report menus then stay empty.
+            CoUIHelper.TryGetReportInterfaceConsumer();
+
+            GenericDataUI.Instance = new ProgramGenericDataUI();
+            ReportTemplateUI.Instance = new ProgramReportTemplateUI();
+            return true;
+        }
+    }
+}

@@ -1,0 +1,105 @@
+// Stand-in for the maker's shared library (Dravidor): the base of dialogs with OK and Cancel.
+using System;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace Dravidor.Windows.Base
+{
+    /// <summary>
+    /// A dialog: pnlMain (fill) over pnlBottomBaseDialog with OK and Cancel on the right. OK runs
+    /// <see cref="OKAsync"/>; with <see cref="OKOnEnterKeyUp"/> releasing Enter does too.
+    /// </summary>
+    public class FormBaseDialog : FormBase
+    {
+        protected Panel pnlMain;
+        protected Panel pnlBottomBaseDialog;
+        internal readonly BtnButton m_btnOK = new BtnButton();
+        internal readonly BtnButton m_btnCancel = new BtnButton();
+
+        public FormBaseDialog()
+        {
+            pnlMain = new Panel { Name = "pnlMain", Dock = DockStyle.Fill };
+            pnlBottomBaseDialog = new Panel { Name = "pnlBottomBaseDialog", Dock = DockStyle.Bottom, Height = 35, Padding = new Padding(12, 0, 12, 12) };
+            AddBottomButton(m_btnOK, "OK");
+            AddBottomButton(m_btnCancel, "Cancel");
+            m_btnOK.Click += OnOKClick;
+            m_btnCancel.Click += OnCancelClick;
+            Controls.Add(pnlMain);
+            Controls.Add(pnlBottomBaseDialog);
+            AcceptButton = m_btnOK;
+            CancelButton = m_btnCancel;
+        }
+
+        /// <summary>True: releasing Enter runs OK (used with grids whose SuppressEnterKey is set).</summary>
+        public bool OKOnEnterKeyUp { get; set; }
+
+        /// <summary>Adds a button docked right of the bottom panel's buttons, after a 6-pixel spacer.</summary>
+        internal void AddBottomButton(Button button, string text)
+        {
+            if (pnlBottomBaseDialog.Controls.Count > 0)
+                pnlBottomBaseDialog.Controls.Add(new Label { Dock = DockStyle.Right, Width = 6 });
+            button.Text = text;
+            button.Dock = DockStyle.Right;
+            button.Width = 75;
+            pnlBottomBaseDialog.Controls.Add(button);
+        }
+
+        /// <summary>Validates the controls (pushing pending binding values), then closes the dialog with OK.</summary>
+        protected virtual Task OKAsync()
+        {
+            if (ValidateChildren())
+                CloseWith(DialogResult.OK);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>Closes the dialog with Cancel.</summary>
+        internal virtual Task CancelAsync()
+        {
+            CloseWith(DialogResult.Cancel);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>Sets the result, which ends a modal dialog; a modeless one is closed.</summary>
+        internal void CloseWith(DialogResult result)
+        {
+            DialogResult = result;
+            if (!Modal)
+                Close();
+        }
+
+        private async void OnOKClick(object sender, EventArgs e)
+        {
+            try
+            {
+                await OKAsync();
+            }
+            catch (Exception ex)
+            {
+                FormMessage.ShowError(ex);
+            }
+        }
+
+        private async void OnCancelClick(object sender, EventArgs e)
+        {
+            try
+            {
+                await CancelAsync();
+            }
+            catch (Exception ex)
+            {
+                FormMessage.ShowError(ex);
+            }
+        }
+
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            if (OKOnEnterKeyUp && e.KeyCode == Keys.Enter && DialogResult == DialogResult.None && Visible)
+            {
+                e.Handled = true;
+                OnOKClick(this, EventArgs.Empty);
+                return;
+            }
+            base.OnKeyUp(e);
+        }
+    }
+}

@@ -1,0 +1,67 @@
+// Stand-in for the maker's shared library (Dravidor): the base of forms that edit a CSLA collection.
+using System.Windows.Forms;
+using IEditableCollection = Csla.Core.IEditableCollection;
+using IPropertyInfo = Csla.Core.IPropertyInfo;
+
+namespace Dravidor.Windows.Csla
+{
+    /// <summary>
+    /// Edits <see cref="Collection"/> as one undo level, with New and Delete buttons in the
+    /// toolbar pnlButtons0 (they sit in pnlButtons1) at the top of pnlMain.
+    /// </summary>
+    public class FormBaseEditCollection : FormBaseEdit
+    {
+        protected Panel pnlButtons0;
+        protected Panel pnlButtons1;
+        private readonly BtnButton m_btnNew = new BtnButton { Text = "New", Bounds = new System.Drawing.Rectangle(0, 0, 75, 23) };
+        private readonly BtnButton m_btnDelete = new BtnButton { Text = "Delete", Bounds = new System.Drawing.Rectangle(81, 0, 75, 23) };
+
+        public FormBaseEditCollection()
+        {
+            pnlButtons1 = new Panel { Name = "pnlButtons1", Dock = DockStyle.Left, Width = 200 };
+            pnlButtons1.Controls.Add(m_btnNew);
+            pnlButtons1.Controls.Add(m_btnDelete);
+            pnlButtons0 = new Panel { Name = "pnlButtons0", Dock = DockStyle.Top, Height = 38, Padding = new Padding(12, 8, 12, 6) };
+            pnlButtons0.Controls.Add(pnlButtons1);
+            pnlMain.Controls.Add(pnlButtons0);
+            m_btnNew.Click += (sender, e) => New();
+            m_btnDelete.Click += (sender, e) => Delete();
+        }
+
+        public IEditableCollection Collection { get; set; }
+
+        internal override object Edited
+        {
+            get { return Collection; }
+            set { Collection = (IEditableCollection)value; }
+        }
+
+        /// <summary>Opens the collection's undo level (closed by ApplyEdit or CancelEdit) and binds it.</summary>
+        protected virtual void BindUI()
+        {
+            if (Collection == null)
+                return;
+            Collection.BeginEdit();
+            bindObject.DataSource = Collection;
+        }
+
+        /// <summary>Adds a new item and makes it current.</summary>
+        protected virtual void New()
+        {
+            object item = bindObject.AddNew();
+            bindObject.Position = bindObject.IndexOf(item);
+        }
+
+        private void Delete()
+        {
+            if (bindObject.Current != null)
+                bindObject.RemoveCurrent();
+        }
+
+        /// <summary>The Delete button is enabled by that bool property of the current item.</summary>
+        protected void BindDeleteEnabled(IPropertyInfo property)
+        {
+            m_btnDelete.DataBindings.Add("Enabled", bindObject, property.Name, true);
+        }
+    }
+}
