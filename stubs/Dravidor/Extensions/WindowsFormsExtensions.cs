@@ -17,6 +17,47 @@ namespace System.Windows.Forms
     public static class ControlExtensions
     {
         /// <summary>
+        /// Mono's Binding constructors drop formattingEnabled, so a value that does not parse (a
+        /// half-typed number) throws out of the control's event: turn formatting on for the bindings
+        /// of the control and its children, as their callers asked. Nor does Mono's Binding convert
+        /// between CheckState and bool, or show null as empty text, as .NET's does: add that.
+        /// </summary>
+        internal static void EnableBindingFormatting(this Control control)
+        {
+            foreach (Binding binding in control.DataBindings)
+            {
+                bool isCheckState = binding.PropertyName == nameof(CheckBox.CheckState);
+                if (isCheckState)
+                {
+                    binding.Format -= FormatCheckState;
+                    binding.Format += FormatCheckState;
+                    binding.Parse -= ParseCheckState;
+                    binding.Parse += ParseCheckState;
+                }
+                if (binding.PropertyName == nameof(Control.Text) && binding.NullValue == null)
+                    binding.NullValue = string.Empty;
+                if (!binding.FormattingEnabled)
+                    binding.FormattingEnabled = true;
+                else if (isCheckState)
+                    binding.ReadValue();
+            }
+            foreach (Control child in control.Controls)
+                child.EnableBindingFormatting();
+        }
+
+        private static void FormatCheckState(object sender, ConvertEventArgs e)
+        {
+            if (e.DesiredType == typeof(CheckState) && !(e.Value is CheckState))
+                e.Value = e.Value is bool value ? (value ? CheckState.Checked : CheckState.Unchecked) : CheckState.Indeterminate;
+        }
+
+        private static void ParseCheckState(object sender, ConvertEventArgs e)
+        {
+            if (e.Value is CheckState state && (e.DesiredType == typeof(bool) || e.DesiredType == typeof(bool?)))
+                e.Value = state == CheckState.Indeterminate && e.DesiredType == typeof(bool?) ? null : (object)(state == CheckState.Checked);
+        }
+
+        /// <summary>
         /// Binds the control's value to property p of the binding source's current item, formatted,
         /// written back on every change. The value is SelectedValue for a combo box with a value
         /// list (DropDownList or a ValueMember), else the control's DefaultBindingProperty, else Text.
@@ -35,7 +76,7 @@ namespace System.Windows.Forms
             var old = control.DataBindings[property];
             if (old != null)
                 control.DataBindings.Remove(old);
-            control.DataBindings.Add(new Binding(property, source, p.Name, true, DataSourceUpdateMode.OnPropertyChanged));
+            control.DataBindings.Add(new Binding(property, source, p.Name, true, DataSourceUpdateMode.OnPropertyChanged) { FormattingEnabled = true });
         }
 
         /// <summary>Display/value list: DisplayMember "Display", ValueMember "Value".</summary>
