@@ -45,9 +45,35 @@ namespace System.Windows.Forms
 
         private static void Bind(BindingSource bs, object list, DataGridView grid)
         {
+            // Mono's grid throws when the new list ends above the current row; the first row is safe.
+            if (bs.Count > 0)
+                bs.Position = 0;
             bs.DataSource = list;
             if (grid != null && grid.DataSource != bs)
                 grid.DataSource = bs;
+        }
+
+        private static readonly Reflection.MethodInfo s_onCurrentItemChanged = typeof(BindingSource).GetMethod("OnCurrentItemChanged",
+            Reflection.BindingFlags.Instance | Reflection.BindingFlags.NonPublic);
+
+        /// <summary>
+        /// .NET's BindingSource raises CurrentItemChanged when a value of its current item changes;
+        /// Mono's only when the item itself changes, so the dirty indicators stay off. Under Mono, each
+        /// BindingSource field of owner (a window, on load) gets that event.
+        /// </summary>
+        internal static void RaiseCurrentItemChangedOnItemChange(object owner)
+        {
+            if (Type.GetType("Mono.Runtime") == null)
+                return;
+            for (Type type = owner.GetType(); type != typeof(object); type = type.BaseType)
+                foreach (Reflection.FieldInfo field in type.GetFields(Reflection.BindingFlags.Instance | Reflection.BindingFlags.Public
+                    | Reflection.BindingFlags.NonPublic | Reflection.BindingFlags.DeclaredOnly))
+                    if (field.GetValue(owner) is BindingSource bs)
+                        bs.ListChanged += (sender, e) =>
+                        {
+                            if (e.ListChangedType == ListChangedType.ItemChanged && e.NewIndex == bs.Position)
+                                s_onCurrentItemChanged.Invoke(bs, new object[] { EventArgs.Empty });
+                        };
         }
 
         /// <summary>Ends (apply) or cancels the binding edit and detaches, CSLA style.</summary>

@@ -81,6 +81,8 @@ namespace Dravidor.Windows.Base
                     Text += " - " + product;
             }
             base.OnLoad(e);
+            if (!IsDesignMode)
+                BindingSourceExtensions.RaiseCurrentItemChangedOnItemChange(this);
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
