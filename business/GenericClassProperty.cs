@@ -101,6 +101,9 @@ namespace Dravidor.Cooperative.Business
 
         void SetLimit<P>(PropertyInfo<P> property, P value)
         {
+            // Unchanged values raise nothing: bound text boxes write their text back on every change.
+            if (Equals(GetProperty(property), value))
+                return;
             SetProperty(property, value);
             OnPropertyChanged(nameof(Minimum));
             OnPropertyChanged(nameof(Maximum));
