@@ -136,20 +136,26 @@ namespace Dravidor.Cooperative.Tests
             Assert.Null(CoUIHelper.SelectConnectionString(Program.ProductName));
             Assert.Equal(before, ConnectionStringHelper.CurrentConnectionStringInstance.Id);
 
+            int listed = 0;
             AnswerDialog<Dravidor.SqlClient.WindowsForms.FormConnectionStringSelect>(form =>
             {
                 ListBox list = Find<ListBox>(form, "lstConnections");
-                Assert.Equal(2, list.Items.Count);
+                listed = list.Items.Count;
                 list.SelectedIndex = 0;
                 Find<Button>(form, "btnOK").PerformClick();
             });
             ConnectionStringInfo chosen = CoUIHelper.SelectConnectionString(Program.ProductName);
 
+            Assert.Equal(2, listed);
             Assert.Equal(saved.Id, chosen.Id);
             Assert.Equal(Database.ConnectionString, ConnectionStringHelper.CurrentConnectionStringInstance.ConnectionString);
             Assert.Equal(Guid.Empty, ConnectionStringStore.GetSavedCurrentId("Dravidor", "Cooperative"));
         }
 
+        /// <summary>
+        /// A type whose base class is gone makes the reflection fail; the consumer already loaded is
+        /// put back afterwards, so later reads do not scan the broken assembly again.
+        /// </summary>
         [Fact]
         public void ReportInterfacesListTheTypesThatFailToLoad()
         {
