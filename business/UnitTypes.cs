@@ -25,7 +25,7 @@ namespace Dravidor.Cooperative.Business
             get { return GetProperty(IdProperty); }
             set
             {
-                if (!CanEditId)
+                if (!CanEditId && value != Id)
                     throw new InvalidOperationException("The id of a saved unit type can not be changed.");
                 SetProperty(IdProperty, value);
             }

@@ -18,6 +18,9 @@ namespace Dravidor.Windows.Base
         public FormBase()
         {
             KeyPreview = true;
+            // The windows are designed in Segoe UI 9 (AutoScaleDimensions 7x15). Mono's smaller
+            // default font scales their 23-pixel buttons down to 21, too low for Mono to draw the text.
+            Font = new Font("Segoe UI", 9F);
         }
 
         /// <summary>True in the designer, also inside constructors.</summary>

@@ -236,6 +236,37 @@ namespace Dravidor.Windows
 
         #region Overrides
 
+        private IBindingList m_boundList;
+
+        /// <summary>Follows the list of the data source (see <see cref="OnBoundListChanged"/>).</summary>
+        protected override void OnDataSourceChanged(EventArgs e)
+        {
+            if (m_boundList != null)
+                m_boundList.ListChanged -= OnBoundListChanged;
+            m_boundList = DataSource as IBindingList;
+            if (m_boundList != null)
+                m_boundList.ListChanged += OnBoundListChanged;
+            base.OnDataSourceChanged(e);
+        }
+
+        /// <summary>
+        /// Mono binds the columns only when DataSource is set: a BindingSource typed with a list class
+        /// that has no public constructor has no item properties then, and its later list is shown in
+        /// unbound (empty) columns. On a reset that brings the columns' properties, bind them again.
+        /// </summary>
+        private void OnBoundListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType != ListChangedType.Reset && e.ListChangedType != ListChangedType.PropertyDescriptorChanged)
+                return;
+            PropertyDescriptorCollection properties = (DataSource as ITypedList)?.GetItemProperties(null);
+            if (properties == null || !Columns.Cast<DataGridViewColumn>().Any(c => !c.IsDataBound && !string.IsNullOrEmpty(c.DataPropertyName)
+                && properties.Find(c.DataPropertyName, false) != null))
+                return;
+            object dataSource = DataSource;
+            DataSource = null;
+            DataSource = dataSource;
+        }
+
         protected override bool ProcessDialogKey(Keys keyData)
         {
             if (SuppressEnterKey && (keyData & Keys.KeyCode) == Keys.Enter)
