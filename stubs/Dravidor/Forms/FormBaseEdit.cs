@@ -31,6 +31,7 @@ namespace Dravidor.Windows.Csla
             bindObject = new BindingSource(m_components);
             ewiProvider = new ErrorWarningInformationProvider(m_components) { ContainerControl = this, DataSource = bindObject };
             bindObject.CurrentItemChanged += OnCurrentItemChanged;
+            bindObject.ListChanged += OnBindObjectListChanged;
             AddBottomButton(m_btnApply, "Apply");
             m_btnApply.Visible = false;
             m_btnApply.Click += OnApplyClick;
@@ -104,6 +105,18 @@ namespace Dravidor.Windows.Csla
             UseWaitCursor = false;
             m_btnOK.Enabled = m_btnCancel.Enabled = true;
             OnCurrentItemChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Mono's CurrencyManager refreshes the bound controls on a change of the current item only
+        /// until the position first moves (or an item is added): refresh them on every change, as .NET does.
+        /// </summary>
+        private void OnBindObjectListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType != ListChangedType.ItemChanged || e.NewIndex != bindObject.Position)
+                return;
+            foreach (Binding binding in bindObject.CurrencyManager.Bindings)
+                binding.ReadValue();
         }
 
         /// <summary>The dirty indicator: Apply is enabled while the object has unsaved changes.</summary>

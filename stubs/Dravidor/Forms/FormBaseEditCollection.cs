@@ -48,8 +48,12 @@ namespace Dravidor.Windows.Csla
         /// <summary>Adds a new item and makes it current.</summary>
         protected virtual void New()
         {
+            bool wasEmpty = bindObject.Count == 0;
             object item = bindObject.AddNew();
             bindObject.Position = bindObject.IndexOf(item);
+            // Mono raises no CurrentChanged when AddNew fills an empty list; a reset does.
+            if (wasEmpty)
+                bindObject.ResetBindings(false);
         }
 
         private void Delete()

@@ -318,6 +318,26 @@ namespace Dravidor.Windows
             e.Handled = true;
         }
 
+        /// <summary>Mono shows the value of a combo box cell itself: show its item's DisplayMember instead.</summary>
+        protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
+        {
+            base.OnCellFormatting(e);
+            var column = e.ColumnIndex >= 0 ? Columns[e.ColumnIndex] as DataGridViewComboBoxColumn : null;
+            if (e.FormattingApplied || column == null || e.Value == null || string.IsNullOrEmpty(column.ValueMember) || string.IsNullOrEmpty(column.DisplayMember))
+                return;
+            var items = column.DataSource != null ? ListBindingHelper.GetList(column.DataSource) as System.Collections.IEnumerable : column.Items;
+            foreach (object item in items ?? new object[0])
+            {
+                PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(item);
+                if (Equals(properties[column.ValueMember]?.GetValue(item), e.Value))
+                {
+                    e.Value = Convert.ToString(properties[column.DisplayMember]?.GetValue(item));
+                    e.FormattingApplied = true;
+                    return;
+                }
+            }
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
