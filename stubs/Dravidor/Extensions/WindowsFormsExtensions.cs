@@ -17,6 +17,20 @@ namespace System.Windows.Forms
     public static class ControlExtensions
     {
         /// <summary>
+        /// Mono's Binding constructors drop formattingEnabled, so a value that does not parse (a
+        /// half-typed number) throws out of the control's event: turn formatting on for the bindings
+        /// of the control and its children, as their callers asked.
+        /// </summary>
+        internal static void EnableBindingFormatting(this Control control)
+        {
+            foreach (Binding binding in control.DataBindings)
+                if (!binding.FormattingEnabled)
+                    binding.FormattingEnabled = true;
+            foreach (Control child in control.Controls)
+                child.EnableBindingFormatting();
+        }
+
+        /// <summary>
         /// Binds the control's value to property p of the binding source's current item, formatted,
         /// written back on every change. The value is SelectedValue for a combo box with a value
         /// list (DropDownList or a ValueMember), else the control's DefaultBindingProperty, else Text.
@@ -35,7 +49,7 @@ namespace System.Windows.Forms
             var old = control.DataBindings[property];
             if (old != null)
                 control.DataBindings.Remove(old);
-            control.DataBindings.Add(new Binding(property, source, p.Name, true, DataSourceUpdateMode.OnPropertyChanged));
+            control.DataBindings.Add(new Binding(property, source, p.Name, true, DataSourceUpdateMode.OnPropertyChanged) { FormattingEnabled = true });
         }
 
         /// <summary>Display/value list: DisplayMember "Display", ValueMember "Value".</summary>

@@ -74,6 +74,7 @@ namespace Dravidor.Windows.Base
         {
             if (!IsDesignMode)
             {
+                this.EnableBindingFormatting();
                 SetIcon();
                 string product = Assembly.GetEntryAssembly()?.GetCustomAttribute<AssemblyProductAttribute>()?.Product;
                 if (UseFormTextSuffix && !string.IsNullOrEmpty(product))

@@ -18,6 +18,12 @@ namespace Dravidor.Windows.Base
             grid.SetUpDefaultContextMenu();
         }
 
+        protected override void OnLoad(System.EventArgs e)
+        {
+            this.EnableBindingFormatting();
+            base.OnLoad(e);
+        }
+
         /// <summary>Called by the host after it has been shown: focuses the first control unless focus is already inside.</summary>
         public virtual void OnShown()
         {
