@@ -19,15 +19,42 @@ namespace System.Windows.Forms
         /// <summary>
         /// Mono's Binding constructors drop formattingEnabled, so a value that does not parse (a
         /// half-typed number) throws out of the control's event: turn formatting on for the bindings
-        /// of the control and its children, as their callers asked.
+        /// of the control and its children, as their callers asked. Nor does Mono's Binding convert
+        /// between CheckState and bool, or show null as empty text, as .NET's does: add that.
         /// </summary>
         internal static void EnableBindingFormatting(this Control control)
         {
             foreach (Binding binding in control.DataBindings)
+            {
+                bool isCheckState = binding.PropertyName == nameof(CheckBox.CheckState);
+                if (isCheckState)
+                {
+                    binding.Format -= FormatCheckState;
+                    binding.Format += FormatCheckState;
+                    binding.Parse -= ParseCheckState;
+                    binding.Parse += ParseCheckState;
+                }
+                if (binding.PropertyName == nameof(Control.Text) && binding.NullValue == null)
+                    binding.NullValue = string.Empty;
                 if (!binding.FormattingEnabled)
                     binding.FormattingEnabled = true;
+                else if (isCheckState)
+                    binding.ReadValue();
+            }
             foreach (Control child in control.Controls)
                 child.EnableBindingFormatting();
+        }
+
+        private static void FormatCheckState(object sender, ConvertEventArgs e)
+        {
+            if (e.DesiredType == typeof(CheckState) && !(e.Value is CheckState))
+                e.Value = e.Value is bool value ? (value ? CheckState.Checked : CheckState.Unchecked) : CheckState.Indeterminate;
+        }
+
+        private static void ParseCheckState(object sender, ConvertEventArgs e)
+        {
+            if (e.Value is CheckState state && (e.DesiredType == typeof(bool) || e.DesiredType == typeof(bool?)))
+                e.Value = state == CheckState.Indeterminate && e.DesiredType == typeof(bool?) ? null : (object)(state == CheckState.Checked);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for the maker's shared library (Dravidor): the base of dialogs with OK and Cancel.
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -89,6 +90,27 @@ namespace Dravidor.Windows.Base
             {
                 FormMessage.ShowError(ex);
             }
+        }
+
+        /// <summary>
+        /// Mono destroys a dialog's handles when ShowDialog returns, and its TreeView forgets the
+        /// selected node with its handle (.NET's keeps it): keep the selections for the caller.
+        /// </summary>
+        protected override void DestroyHandle()
+        {
+            var selections = new List<KeyValuePair<TreeView, TreeNode>>();
+            CollectTreeSelections(this, selections);
+            base.DestroyHandle();
+            foreach (var selection in selections)
+                selection.Key.SelectedNode = selection.Value;
+        }
+
+        private static void CollectTreeSelections(Control control, List<KeyValuePair<TreeView, TreeNode>> selections)
+        {
+            if (control is TreeView tree && tree.SelectedNode != null)
+                selections.Add(new KeyValuePair<TreeView, TreeNode>(tree, tree.SelectedNode));
+            foreach (Control child in control.Controls)
+                CollectTreeSelections(child, selections);
         }
 
         protected override void OnKeyUp(KeyEventArgs e)
