@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Dravidor.Business;
+using Dravidor.Cooperative.WindowsUI;
+using Dravidor.Windows;
+using Xunit;
+
+namespace Dravidor.Cooperative.Tests
+{
+    /// <summary>
+    /// The object editor (FormGenericObjectEdit with CtlGenericObjectEdit and the CtlDataType*
+    /// editors), the grid editor of many objects (FormGenericObjectsEdit) and the embedded editors
+    /// (CtlExtendedDataEdit in the program's host form).
+    /// </summary>
+    public class GenericObjectUiTests : UiTest
+    {
+        static readonly Guid MetreId = new Guid("c0000000-0000-4000-8000-000000000001");
+        static readonly Guid KilogramId = new Guid("c0000000-0000-4000-8000-000000000004");
+
+        readonly string m_suffix = " " + Guid.NewGuid().ToString("N").Substring(0, 6);
+        readonly Dictionary<string, Guid> m_properties = new Dictionary<string, Guid>();
+        Guid m_classId;
+        Guid m_projectId;
+
+        public GenericObjectUiTests(TestDatabase database) : base(database) { }
+
+        #region Data
+        Guid NewProject()
+        {
+            Guid id = Guid.NewGuid();
+            Database.Execute("insert into project (id, number, name) values (@id, @number, 'Objects')", "@id", id, "@number", TestDatabase.Unique("O"));
+            return id;
+        }
+
+        Guid NewCategorical(bool isFlags, params string[] values)
+        {
+            Guid id = Guid.NewGuid();
+            Database.Execute("insert into categorical_data_type (id, name, is_flags) values (@id, @name, @isFlags)",
+                "@id", id, "@name", TestDatabase.Unique("Categorical"), "@isFlags", isFlags);
+            for (int i = 0; i < values.Length; i++)
+                Database.Execute("insert into categorical_data_type_value (categorical_data_type_id, code, value, sort_order) values (@id, @code, @value, @i)",
+                    "@id", id, "@code", 1L << i, "@value", values[i], "@i", i);
+            return id;
+        }
+
+        /// <summary>Adds a property to the test's class (made on first use); the name is the key of m_properties.</summary>
+        void AddProperty(string name, DataTypeEnum dataType, Guid? unitTypeId = null, Guid? categoricalId = null, bool isDeprecated = false, long? maxInteger = null)
+        {
+            if (m_classId == Guid.Empty)
+            {
+                m_classId = Guid.NewGuid();
+                Database.Execute("insert into generic_class (id, name) values (@id, @name)", "@id", m_classId, "@name", "Class" + m_suffix);
+            }
+            Guid typeId = Guid.NewGuid();
+            Database.Execute("insert into property_type (id, name, data_type, unit_type_id, categorical_data_type_id) values (@id, @name, @dataType, @unit, @categorical)",
+                "@id", typeId, "@name", name + m_suffix, "@dataType", (int)dataType, "@unit", unitTypeId, "@categorical", categoricalId);
+            Guid propertyId = Guid.NewGuid();
+            Database.Execute("insert into generic_class_property (id, generic_class_id, property_type_id, sort_order, is_deprecated, max_integer_value) " +
+                "values (@id, @classId, @typeId, @order, @deprecated, @max)", "@id", propertyId, "@classId", m_classId, "@typeId", typeId,
+                "@order", m_properties.Count, "@deprecated", isDeprecated, "@max", maxInteger);
+            m_properties.Add(name, propertyId);
+        }
+
+        Guid NewObject(Guid projectId, string name)
+        {
+            Guid id = Guid.NewGuid();
+            Database.Execute("insert into generic_object (id, object_type, project_id, generic_class_id, name) values (@id, 0, @projectId, @classId, @name)",
+                "@id", id, "@projectId", projectId, "@classId", m_classId, "@name", name);
+            return id;
+        }
+
+        void SetValue(Guid objectId, string property, string column, object value)
+        {
+            Database.Execute("insert into generic_object_value (generic_object_id, generic_class_property_id, " + column + ") values (@o, @p, @v)",
+                "@o", objectId, "@p", m_properties[property], "@v", value);
+        }
+
+        object Value(Guid objectId, string property, string column)
+        {
+            return Database.Execute("select " + column + " from generic_object_value where generic_object_id = @o and generic_class_property_id = @p",
+                "@o", objectId, "@p", m_properties[property]);
+        }
+        #endregion
+
+        #region UI helpers
+        /// <summary>The editor of the property with that name.</summary>
+        CtlDataTypeBase Editor(Control root, string property)
+        {
+            return Descendants(root).OfType<CtlDataTypeBase>().Single(c => Find<Label>(c, "lblProperty").Text == property + m_suffix + ":");
+        }
+
+        static IEnumerable<Control> Descendants(Control root)
+        {
+            foreach (Control child in root.Controls)
+            {
+                yield return child;
+                foreach (Control descendant in Descendants(child))
+                    yield return descendant;
+            }
+        }
+
+        static T Inner<T>(CtlDataTypeBase editor) where T : Control => Descendants(editor).OfType<T>().First();
+
+        /// <summary>Runs the private handler that a click on the control runs.</summary>
+        static void Invoke(object target, string handler, params object[] arguments)
+        {
+            target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
+                .Single(m => m.Name == handler && m.DeclaringType == target.GetType()).Invoke(target, arguments);
+        }
+
+        FormGenericObjectEdit ShowEditor(Guid objectId)
+        {
+            FormGenericObjectEdit form = Show(new FormGenericObjectEdit(objectId, 0));
+            WaitFor(() => !form.UseWaitCursor && Descendants(form).OfType<CtlDataTypeBase>().Any());
+            return form;
+        }
+        #endregion
+
+        [Fact]
+        public void ObjectEditorShowsAndWritesEveryKindOfValue()
+        {
+            Guid colours = NewCategorical(false, "Red", "Green", "Blue");
+            Guid features = NewCategorical(true, "Wifi", "Parking", "Garden");
+            AddProperty("Title", DataTypeEnum.TextualShort);
+            AddProperty("Notes", DataTypeEnum.TextualLong);
+            AddProperty("Kind", DataTypeEnum.TextualOpen);
+            AddProperty("Website", DataTypeEnum.Uri);
+            AddProperty("Approved", DataTypeEnum.CheckBox);
+            AddProperty("Count", DataTypeEnum.Integer, KilogramId);
+            AddProperty("Length", DataTypeEnum.Decimal, MetreId);
+            AddProperty("Built", DataTypeEnum.Date);
+            AddProperty("Ref", DataTypeEnum.GUID);
+            AddProperty("Colour", DataTypeEnum.CategoricalDataType, categoricalId: colours);
+            AddProperty("Features", DataTypeEnum.CategoricalDataType, categoricalId: features);
+            AddProperty("Old", DataTypeEnum.TextualShort, isDeprecated: true);
+            m_projectId = NewProject();
+            SetValue(NewObject(m_projectId, "Other"), "Kind", "string_value", "Hydraulic");
+            Guid objectId = NewObject(m_projectId, "Press");
+            SetValue(objectId, "Count", "integer_value", 3L);
+            Guid reference = Guid.NewGuid();
+
+            FormGenericObjectEdit form = ShowEditor(objectId);
+            Assert.Equal("3", Inner<TextBox>(Editor(form, "Count")).Text);
+            Assert.Equal("kilogram", Find<Label>(Editor(form, "Count"), "lblUnits").Text);
+            Assert.Equal("metre", Find<Label>(Editor(form, "Length"), "lblUnits").Text);
+            Assert.Contains("Hydraulic", Inner<ComboBox>(Editor(form, "Kind")).Items.Cast<string>());
+            Assert.False(Editor(form, "Old").Visible);
+            Find<CheckBox>(form, "chkShowDeprecatedProperties").Checked = true;
+            Assert.True(Editor(form, "Old").Visible);
+
+            Inner<TextBox>(Editor(form, "Title")).Text = "Big press";
+            Inner<TextBox>(Editor(form, "Notes")).Text = "line one\r\nline two";
+            Inner<ComboBox>(Editor(form, "Kind")).Text = "Pneumatic";
+            Inner<TextBox>(Editor(form, "Website")).Text = "http://example.com/press";
+            Inner<CheckBox>(Editor(form, "Approved")).CheckState = CheckState.Checked;
+            Inner<TextBox>(Editor(form, "Count")).Text = "42";
+            Inner<TextBox>(Editor(form, "Length")).Text = "12.5";
+            Inner<CtlDateTimePicker>(Editor(form, "Built")).Value = new DateTime(2020, 5, 6);
+            Inner<MaskedTextBox>(Editor(form, "Ref")).Text = reference.ToString();
+            Inner<ComboBox>(Editor(form, "Colour")).SelectedValue = 2L;
+            CtlDataTypeBase flags = Editor(form, "Features");
+            foreach (CheckBox box in Descendants(flags).OfType<CheckBox>().Where(b => b.Text != "Parking"))
+            {
+                box.Checked = true;
+                Invoke(flags, "OnClick", box, EventArgs.Empty);
+            }
+            TypeUiTests.Button(form, "OK").PerformClick();
+            WaitFor(() => !form.Visible);
+
+            Assert.Equal("", Errors);
+            Assert.Equal("Big press", Value(objectId, "Title", "string_value"));
+            Assert.Equal("line one\r\nline two", Value(objectId, "Notes", "string_value"));
+            Assert.Equal("Pneumatic", Value(objectId, "Kind", "string_value"));
+            Assert.Equal("http://example.com/press", Value(objectId, "Website", "string_value"));
+            Assert.Equal(true, Value(objectId, "Approved", "bool_value"));
+            Assert.Equal(42L, Value(objectId, "Count", "integer_value"));
+            Assert.Equal(12.5m, Value(objectId, "Length", "decimal_value"));
+            Assert.Equal(new DateTime(2020, 5, 6), Value(objectId, "Built", "date_value"));
+            Assert.Equal(reference, Value(objectId, "Ref", "guid_value"));
+            Assert.Equal(2L, Value(objectId, "Colour", "integer_value"));
+            Assert.Equal(5L, Value(objectId, "Features", "integer_value"));
+        }
+
+        [Fact]
+        public void ObjectEditorCopiesTheNameAndTheValuesOfAnotherObject()
+        {
+            AddProperty("Title", DataTypeEnum.TextualShort);
+            AddProperty("Count", DataTypeEnum.Integer);
+            m_projectId = NewProject();
+            Guid otherProjectId = NewProject();
+            Guid sourceId = NewObject(otherProjectId, "Source");
+            SetValue(sourceId, "Count", "integer_value", 7L);
+            Guid objectId = NewObject(m_projectId, "Press");
+
+            FormGenericObjectEdit form = ShowEditor(objectId);
+            CtlGenericObjectEdit edit = Find<CtlGenericObjectEdit>(form, "ctlGenericObjectEdit");
+            Invoke(edit, "CopyNameToFirstProperty", null, null);
+            Assert.Equal("Press", Inner<TextBox>(Editor(form, "Title")).Text);
+
+            AnswerDialog<FormProjectSelect>(dialog =>
+            {
+                Grid grid = Find<Grid>(dialog, "grid");
+                WaitFor(() => grid.Rows.Count > 0);
+                Find<SearchBox>(dialog, "searchBox").Text = (string)Database.Execute("select number from project where id = @id", "@id", otherProjectId);
+                WaitFor(() => grid.Rows.Count == 1);
+                TypeUiTests.Button(dialog, "OK").PerformClick();
+            });
+            AnswerDialog<FormProjectGenericObjectSelect>(dialog => TypeUiTests.Button(dialog, "OK").PerformClick());
+            Invoke(edit, "CopyValuesFromAnotherObject", null, null);
+            Assert.Equal("7", Inner<TextBox>(Editor(form, "Count")).Text);
+
+            TypeUiTests.Button(form, "OK").PerformClick();
+            WaitFor(() => !form.Visible);
+            Assert.Equal("", Errors);
+            Assert.Equal(7L, Value(objectId, "Count", "integer_value"));
+        }
+
+        [Fact]
+        public void ObjectEditorBlocksABrokenRuleAndCancelKeepsTheSavedValues()
+        {
+            AddProperty("Count", DataTypeEnum.Integer, maxInteger: 100);
+            m_projectId = NewProject();
+            Guid objectId = NewObject(m_projectId, "Press");
+            SetValue(objectId, "Count", "integer_value", 3L);
+
+            FormGenericObjectEdit form = ShowEditor(objectId);
+            Inner<TextBox>(Editor(form, "Count")).Text = "500";
+            TypeUiTests.Button(form, "OK").PerformClick();
+            WaitFor(() => Errors.Length > 0);
+            Assert.True(form.Visible);
+
+            TypeUiTests.Button(form, "Cancel").PerformClick();
+            WaitFor(() => !form.Visible);
+            Assert.Equal(3L, Value(objectId, "Count", "integer_value"));
+        }
+
+        [Fact]
+        public void ObjectEditorShowsAFailedLoad()
+        {
+            FormGenericObjectEdit form = Show(new FormGenericObjectEdit(Guid.NewGuid(), 0));
+            WaitFor(() => Errors.Length > 0);
+            Assert.Empty(Descendants(form).OfType<CtlDataTypeBase>());
+        }
+    }
+}
