@@ -107,8 +107,15 @@ namespace Dravidor.Cooperative.Tests
         /// <summary>Runs the private handler that a click on the control runs.</summary>
         static void Invoke(object target, string handler, params object[] arguments)
         {
-            target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
-                .Single(m => m.Name == handler && m.DeclaringType == target.GetType()).Invoke(target, arguments);
+            for (Type type = target.GetType(); ; type = type.BaseType)
+            {
+                MethodInfo method = type.GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (method != null && method.GetParameters().Length == arguments.Length)
+                {
+                    method.Invoke(target, arguments);
+                    return;
+                }
+            }
         }
 
         FormGenericObjectEdit ShowEditor(Guid objectId)
@@ -243,6 +250,103 @@ namespace Dravidor.Cooperative.Tests
             FormGenericObjectEdit form = Show(new FormGenericObjectEdit(Guid.NewGuid(), 0));
             WaitFor(() => Errors.Length > 0);
             Assert.Empty(Descendants(form).OfType<CtlDataTypeBase>());
+        }
+    
+        /// <summary>Opens the grid editor the way the object list's button does, answering the class dialog.</summary>
+        FormGenericObjectsEdit ShowGridEditor()
+        {
+            AnswerDialog<FormGenericClassSelect>(dialog => TypeUiTests.Button(dialog, "OK").PerformClick());
+            var task = new ProgramGenericDataUI().ShowMultipleGenericObjectsEditorAsync(m_projectId, new[] { m_classId });
+            WaitFor(() => task.IsCompleted);
+            FormGenericObjectsEdit form = Application.OpenForms.OfType<FormGenericObjectsEdit>().Single();
+            WaitFor(() => Descendants(form).OfType<CtlDataTypeBase>().Any());
+            return form;
+        }
+
+        void SelectRows(Grid grid, params string[] names)
+        {
+            DataGridViewRow[] rows = grid.Rows.Cast<DataGridViewRow>().ToArray();
+            grid.CurrentCell = rows.First(r => (string)r.Cells[1].Value == names[0]).Cells[1];
+            grid.ClearSelection();
+            foreach (DataGridViewRow row in rows)
+                row.Selected = names.Contains((string)row.Cells[1].Value);
+            Pump(50);
+        }
+
+        string Cell(Grid grid, string row, string property)
+        {
+            int column = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == property + m_suffix).Index;
+            return (string)grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == row).Cells[column].FormattedValue;
+        }
+
+        void ThreeObjectsOfAClass()
+        {
+            AddProperty("Title", DataTypeEnum.TextualShort);
+            AddProperty("Code", DataTypeEnum.TextualFixed);
+            AddProperty("Old", DataTypeEnum.TextualShort, isDeprecated: true);
+            m_projectId = NewProject();
+        }
+
+        [Fact]
+        public void GridEditorEditsTheCurrentRowAndCopiesValuesToTheSelectedRows()
+        {
+            ThreeObjectsOfAClass();
+            Guid a = NewObject(m_projectId, "A"), b = NewObject(m_projectId, "B"), c = NewObject(m_projectId, "C");
+
+            FormGenericObjectsEdit form = ShowGridEditor();
+            Grid grid = Find<Grid>(form, "grid");
+            Assert.Equal(3, grid.Rows.Count);
+            DataGridViewColumn old = grid.Columns.Cast<DataGridViewColumn>().Single(col => col.HeaderText == "Old" + m_suffix);
+            Assert.False(old.Visible);
+            Find<CheckBox>(form, "chkShowDeprecatedProperties").Checked = true;
+            Assert.True(old.Visible);
+            Find<SearchBox>(form, "searchBox").Text = "B";
+            WaitFor(() => grid.Rows.Count == 1);
+            Find<SearchBox>(form, "searchBox").Text = "";
+            WaitFor(() => grid.Rows.Count == 3);
+
+            SelectRows(grid, "A", "B");
+            CtlDataTypeBase code = Editor(form, "Code");
+            Inner<TextBox>(code).Text = "K1";
+            Invoke(code, "OnValueKeyUp", null, null);
+            WaitFor(() => Cell(grid, "B", "Code") == "K1");
+            CtlDataTypeBase title = Editor(form, "Title");
+            Inner<TextBox>(title).Text = "Alpha";
+            Assert.True(title.btnCopyValue.Visible && title.btnCopyValue.Enabled);
+            title.btnCopyValue.PerformClick();
+            Assert.Equal("Alpha", Cell(grid, "B", "Title"));
+            TypeUiTests.Button(form, "OK").PerformClick();
+            WaitFor(() => !form.Visible);
+
+            Assert.Equal("", Errors);
+            Assert.Equal("Alpha", Value(a, "Title", "string_value"));
+            Assert.Equal("Alpha", Value(b, "Title", "string_value"));
+            Assert.Equal("K1", Value(a, "Code", "string_value"));
+            Assert.Equal("K1", Value(b, "Code", "string_value"));
+            Assert.Null(Value(c, "Code", "string_value"));
+        }
+
+        [Fact]
+        public void GridEditorCopiesNothingWithoutOtherRowsAndCancelDiscards()
+        {
+            ThreeObjectsOfAClass();
+            Guid a = NewObject(m_projectId, "A"), b = NewObject(m_projectId, "B");
+            SetValue(a, "Title", "string_value", "Saved");
+
+            FormGenericObjectsEdit form = ShowGridEditor();
+            Grid grid = Find<Grid>(form, "grid");
+            SelectRows(grid, "A");
+            CtlDataTypeBase title = Editor(form, "Title");
+            Assert.False(title.btnCopyValue.Enabled);
+            Inner<TextBox>(title).Text = "Changed";
+            title.btnCopyValue.PerformClick();
+            Pump(600);
+            Assert.Equal("", Cell(grid, "B", "Title"));
+
+            TypeUiTests.Button(form, "Cancel").PerformClick();
+            WaitFor(() => !form.Visible);
+            Assert.Equal("Saved", Value(a, "Title", "string_value"));
+            Assert.Null(Value(b, "Title", "string_value"));
         }
     }
 }
