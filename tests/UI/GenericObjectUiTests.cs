@@ -348,5 +348,45 @@ namespace Dravidor.Cooperative.Tests
             Assert.Equal("Saved", Value(a, "Title", "string_value"));
             Assert.Null(Value(b, "Title", "string_value"));
         }
+    
+        /// <summary>Picks the object of that name in the project object dialog.</summary>
+        static void AnswerObjectSelect(string name)
+        {
+            AnswerDialog<FormProjectGenericObjectSelect>(dialog =>
+            {
+                TreeView tree = Find<TreeView>(dialog, "tree");
+                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == name);
+                TypeUiTests.Button(dialog, "OK").PerformClick();
+            });
+        }
+
+        [Fact]
+        public void EmbeddedEditorsBindSaveUnbindAndBindAnother()
+        {
+            AddProperty("Title", DataTypeEnum.TextualShort);
+            m_projectId = NewProject();
+            Guid a = NewObject(m_projectId, "A"), b = NewObject(m_projectId, "B");
+            SetValue(b, "Title", "string_value", "Bravo");
+            var project = Dravidor.Cooperative.Business.CoProjectInfo.GetCoProjectInfoAsync(m_projectId).Result;
+
+            Form form = ControlForms.ShowExtendedDataEdit(null, project);
+            CtlExtendedDataEdit edit = Descendants(form).OfType<CtlExtendedDataEdit>().Single();
+            AnswerObjectSelect("A");
+            TypeUiTests.Button(form, "Choose object...").PerformClick();
+            Inner<TextBox>(Editor(edit, "Title")).Text = "Alpha";
+            TypeUiTests.Button(form, "Save").PerformClick();
+            WaitFor(() => "Alpha".Equals(Value(a, "Title", "string_value")));
+
+            TypeUiTests.Button(form, "Clear").PerformClick();
+            Assert.Empty(Descendants(edit).OfType<CtlDataTypeBase>());
+            Assert.False(Find<Panel>(edit, "pnlTop").Visible);
+
+            AnswerObjectSelect("B");
+            TypeUiTests.Button(form, "Choose object...").PerformClick();
+            Pump(100);
+            Assert.Equal("Bravo", Inner<TextBox>(Editor(edit, "Title")).Text);
+            Assert.True(Editor(edit, "Title").Visible);
+            Assert.Equal("", Errors);
+        }
     }
 }
