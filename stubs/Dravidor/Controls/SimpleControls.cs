@@ -4,6 +4,36 @@ namespace System.Windows.Forms
 {
     public class CboComboBox : ComboBox
     {
+        private bool m_clearingSelection;
+
+        /// <summary>
+        /// Mono passes a cleared selection (a bound value not in the list) on to the list's
+        /// CurrencyManager, whose position can not go below 0, and then selects the first item,
+        /// which a SelectedValue binding writes back. Keep the selection cleared, as .NET does.
+        /// </summary>
+        public override int SelectedIndex
+        {
+            get { return base.SelectedIndex; }
+            set
+            {
+                if (m_clearingSelection && value != -1)
+                    return;
+                base.SelectedIndex = value;
+            }
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            m_clearingSelection = SelectedIndex == -1 && DataManager != null;
+            try
+            {
+                base.OnSelectedIndexChanged(e);
+            }
+            finally
+            {
+                m_clearingSelection = false;
+            }
+        }
     }
 
     /// <summary>
