@@ -35,7 +35,12 @@ namespace System.Windows.Forms
             var old = control.DataBindings[property];
             if (old != null)
                 control.DataBindings.Remove(old);
-            control.DataBindings.Add(new Binding(property, source, p.Name, true, DataSourceUpdateMode.OnPropertyChanged));
+            var binding = new Binding(property, source, p.Name, true, DataSourceUpdateMode.OnPropertyChanged);
+            // Mono's constructor drops formattingEnabled; without it a value that cannot be written
+            // back (the source's item lacks the property while a BindingSource is rebound) throws
+            // out of the control's TextChanged instead of ending the binding's update.
+            binding.FormattingEnabled = true;
+            control.DataBindings.Add(binding);
         }
 
         /// <summary>Display/value list: DisplayMember "Display", ValueMember "Value".</summary>

@@ -18,6 +18,9 @@ namespace Dravidor.Windows.Base
         public FormBase()
         {
             KeyPreview = true;
+            // The font that the designer files are scaled for (AutoScaleDimensions 7x15): with the
+            // smaller default font, AutoScaleMode.Font shrinks the bottom buttons below their text.
+            Font = new Font("Segoe UI", 9F);
         }
 
         /// <summary>True in the designer, also inside constructors.</summary>

@@ -19,6 +19,7 @@ namespace Dravidor.Windows
     {
         private const int ColumnMargin = 8;
         private bool m_isLoading;
+        private BindingSource m_bindingSource;
 
         public Grid()
         {
@@ -285,6 +286,28 @@ namespace Dravidor.Windows
             using (var brush = new SolidBrush(column.IsFiltered ? SystemColors.Highlight : SystemColors.ControlDarkDark))
                 e.Graphics.FillPolygon(brush, new[] { new Point(x, y), new Point(x + 8, y), new Point(x + 4, y + 4) });
             e.Handled = true;
+        }
+
+        /// <summary>
+        /// Mono's grid maps its columns to the item properties only when its own DataSource is set,
+        /// so a BindingSource that later gets another list (typeof(X) in the designer, the real list
+        /// on load) would leave every cell empty: the grid is bound to it afresh.
+        /// </summary>
+        protected override void OnDataSourceChanged(EventArgs e)
+        {
+            if (m_bindingSource != null)
+                m_bindingSource.DataSourceChanged -= OnBindingSourceDataSourceChanged;
+            m_bindingSource = DataSource as BindingSource;
+            if (m_bindingSource != null)
+                m_bindingSource.DataSourceChanged += OnBindingSourceDataSourceChanged;
+            base.OnDataSourceChanged(e);
+        }
+
+        private void OnBindingSourceDataSourceChanged(object sender, EventArgs e)
+        {
+            BindingSource bindingSource = m_bindingSource;
+            DataSource = null;
+            DataSource = bindingSource;
         }
 
         protected override void OnPaint(PaintEventArgs e)
