@@ -78,8 +78,27 @@ namespace Dravidor.Windows.Base
                 string product = Assembly.GetEntryAssembly()?.GetCustomAttribute<AssemblyProductAttribute>()?.Product;
                 if (UseFormTextSuffix && !string.IsNullOrEmpty(product))
                     Text += " - " + product;
+                KeepSelectedNodes(this);
             }
             base.OnLoad(e);
+        }
+
+        /// <summary>
+        /// Mono's tree view answers SelectedNode without a handle from the node chosen before the
+        /// handle was made, so after its handle goes (a modal dialog that closed) the selection read
+        /// null: that node is set to the selection when the handle goes.
+        /// </summary>
+        private static void KeepSelectedNodes(Control parent)
+        {
+            FieldInfo preSelected = typeof(TreeView).GetField("pre_selected_node", BindingFlags.Instance | BindingFlags.NonPublic);
+            if (preSelected == null)
+                return;
+            foreach (Control control in parent.Controls)
+            {
+                if (control is TreeView tree)
+                    tree.HandleDestroyed += (sender, e) => preSelected.SetValue(tree, tree.SelectedNode);
+                KeepSelectedNodes(control);
+            }
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
