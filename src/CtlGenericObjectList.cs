@@ -93,6 +93,12 @@ namespace Dravidor.Cooperative.WindowsUI
             grid.IsLoading = false;
 
             pnlTop.Enabled = true;
+            // A failed first load leaves no tree and no filter to select in.
+            if (tree.Nodes.Count == 0)
+            {
+                this.IsLoading = false;
+                return;
+            }
             if (!tree.SelectNode(selectedPath))
                 tree.SelectedNode = tree.Nodes[0];
 
