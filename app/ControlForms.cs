@@ -15,7 +15,8 @@ namespace Dravidor.Cooperative
         /// <summary>A window with the control on top and a row of buttons below it.</summary>
         static Form NewForm(Form owner, string text, Control control, params (string Text, EventHandler OnClick)[] buttons)
         {
-            Form form = new Form { Text = text, Owner = owner, Size = new Size(560, 400), Font = owner?.Font ?? Control.DefaultFont };
+            // The control may have scaled to a wider system font (under Mono); the window fits it.
+            Form form = new Form { Text = text, Owner = owner, Size = new Size(Math.Max(560, control.Width + 40), 400), Font = owner?.Font ?? Control.DefaultFont };
             FlowLayoutPanel pnlButtons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34, Padding = new Padding(3) };
             foreach (var button in buttons)
             {

@@ -18,6 +18,9 @@ namespace Dravidor.Windows.Base
         public FormBase()
         {
             KeyPreview = true;
+            // The font the designer files were laid out in (AutoScaleDimensions 7x15): with Mono's
+            // smaller default font the forms shrink and their 23-pixel buttons lose their text.
+            Font = new Font("Segoe UI", 9F);
         }
 
         /// <summary>True in the designer, also inside constructors.</summary>

@@ -15,11 +15,16 @@ namespace Dravidor.Windows.Base
         protected Panel pnlBottomBaseDialog;
         internal readonly BtnButton m_btnOK = new BtnButton();
         internal readonly BtnButton m_btnCancel = new BtnButton();
+        // OK, Cancel (and Apply) right to left, 23 pixels high with the 12-pixel margin below
+        // them; a subclass's own panel in pnlBottomBaseDialog docks beside it at full height.
+        private readonly FlowLayoutPanel m_pnlButtons = new FlowLayoutPanel { Dock = DockStyle.Right, AutoSize = true,
+            AutoSizeMode = AutoSizeMode.GrowAndShrink, FlowDirection = FlowDirection.RightToLeft, WrapContents = false };
 
         public FormBaseDialog()
         {
             pnlMain = new Panel { Name = "pnlMain", Dock = DockStyle.Fill };
-            pnlBottomBaseDialog = new Panel { Name = "pnlBottomBaseDialog", Dock = DockStyle.Bottom, Height = 35, Padding = new Padding(12, 0, 12, 12) };
+            pnlBottomBaseDialog = new Panel { Name = "pnlBottomBaseDialog", Dock = DockStyle.Bottom, Height = 35, Padding = new Padding(12, 0, 12, 0) };
+            pnlBottomBaseDialog.Controls.Add(m_pnlButtons);
             AddBottomButton(m_btnOK, "OK");
             AddBottomButton(m_btnCancel, "Cancel");
             m_btnOK.Click += OnOKClick;
@@ -33,15 +38,14 @@ namespace Dravidor.Windows.Base
         /// <summary>True: releasing Enter runs OK (used with grids whose SuppressEnterKey is set).</summary>
         public bool OKOnEnterKeyUp { get; set; }
 
-        /// <summary>Adds a button docked right of the bottom panel's buttons, after a 6-pixel spacer.</summary>
+        /// <summary>Adds a button right of the bottom panel's buttons, after a 6-pixel spacer.</summary>
         internal void AddBottomButton(Button button, string text)
         {
-            if (pnlBottomBaseDialog.Controls.Count > 0)
-                pnlBottomBaseDialog.Controls.Add(new Label { Dock = DockStyle.Right, Width = 6 });
             button.Text = text;
-            button.Dock = DockStyle.Right;
-            button.Width = 75;
-            pnlBottomBaseDialog.Controls.Add(button);
+            button.Size = new System.Drawing.Size(75, 23);
+            button.Margin = new Padding(6, 0, 0, 0);
+            m_pnlButtons.Controls.Add(button);
+            m_pnlButtons.Controls.SetChildIndex(button, 0);
         }
 
         /// <summary>Validates the controls (pushing pending binding values), then closes the dialog with OK.</summary>

@@ -19,6 +19,7 @@ namespace Dravidor.Windows
     {
         private const int ColumnMargin = 8;
         private bool m_isLoading;
+        private BindingSource m_boundSource;
 
         public Grid()
         {
@@ -235,6 +236,28 @@ namespace Dravidor.Windows
         #endregion
 
         #region Overrides
+
+        /// <summary>
+        /// Mono maps the columns to the item properties only when the grid's own DataSource is set,
+        /// so a binding source that later gets a list of another item type (the designer binds the
+        /// type, the load the list) would leave every cell empty: the grid then binds afresh.
+        /// </summary>
+        protected override void OnDataSourceChanged(EventArgs e)
+        {
+            if (m_boundSource != null)
+                m_boundSource.DataSourceChanged -= OnBoundSourceDataSourceChanged;
+            m_boundSource = DataSource as BindingSource;
+            if (m_boundSource != null)
+                m_boundSource.DataSourceChanged += OnBoundSourceDataSourceChanged;
+            base.OnDataSourceChanged(e);
+        }
+
+        private void OnBoundSourceDataSourceChanged(object sender, EventArgs e)
+        {
+            object source = DataSource;
+            DataSource = null;
+            DataSource = source;
+        }
 
         protected override bool ProcessDialogKey(Keys keyData)
         {
