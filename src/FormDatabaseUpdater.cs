@@ -242,7 +242,6 @@ namespace Dravidor.Cooperative.WindowsUI
             // 
             // btnCancel
             // 
-            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             btnCancel.Dock = System.Windows.Forms.DockStyle.Right;
             this.btnCancel.Location = new System.Drawing.Point(451, 6);
             this.btnCancel.Name = "btnCancel";
