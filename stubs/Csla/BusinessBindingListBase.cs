@@ -59,9 +59,6 @@ namespace Csla
             return item;
         }
 
-        /// <summary>Called after a user or business add, not while undoing or copying.</summary>
-        protected virtual void OnChildAdded(C item) { }
-
         /// <summary>Called after a user or business removal, not while undoing or copying.</summary>
         protected virtual void OnChildRemoved(C item) { }
 
@@ -69,8 +66,6 @@ namespace Csla
         {
             item.MarkAsChildInternal();
             base.InsertItem(index, item);
-            if (!m_restoring)
-                OnChildAdded(item);
         }
 
         protected override void RemoveItem(int index)

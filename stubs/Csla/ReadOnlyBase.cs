@@ -20,8 +20,6 @@ namespace Csla
             return m_fields.TryGetValue(property.Name, out object value) ? (P)value : property.DefaultValue;
         }
 
-        protected P ReadProperty<P>(PropertyInfo<P> property) => GetProperty(property);
-
         /// <summary>Sets a value; a change raises PropertyChanged so a bound row refreshes.</summary>
         protected void LoadProperty<P>(PropertyInfo<P> property, P value)
         {

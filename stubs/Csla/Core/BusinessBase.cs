@@ -36,8 +36,6 @@ namespace Csla.Core
             return m_fields.TryGetValue(property.Name, out object value) ? (P)value : property.DefaultValue;
         }
 
-        protected P ReadProperty<P>(PropertyInfo<P> property) => GetProperty(property);
-
         internal object ReadValue(IPropertyInfo property)
         {
             return m_fields.TryGetValue(property.Name, out object value) ? value : property.DefaultValue;
@@ -81,22 +79,10 @@ namespace Csla.Core
         public virtual bool IsSavable => IsDirty && IsValid;
         public int EditLevel => m_undo.Count;
 
-        protected void MarkNew() { m_isNew = true; m_isDeleted = false; m_isDirty = true; }
         protected void MarkOld() { m_isNew = false; m_isDirty = false; }
-        protected void MarkDirty() { m_isDirty = true; }
-        protected void MarkClean() { m_isDirty = false; }
         protected void MarkAsChild() { m_isChild = true; }
-        protected void MarkDeleted() { m_isDeleted = true; m_isDirty = true; }
         internal void MarkAsChildInternal() { m_isChild = true; }
-        internal void MarkDeletedInternal() { MarkDeleted(); }
-
-        /// <summary>Marks a root for deletion; SaveAsync then deletes it.</summary>
-        public void Delete()
-        {
-            if (IsChild)
-                throw new NotSupportedException("A child object is deleted by removing it from its list.");
-            MarkDeleted();
-        }
+        internal void MarkDeletedInternal() { m_isDeleted = true; m_isDirty = true; }
         #endregion
 
         #region Rules

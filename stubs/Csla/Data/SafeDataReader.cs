@@ -14,7 +14,6 @@ namespace Csla.Data
         }
 
         public bool Read() => m_reader.Read();
-        public bool NextResult() => m_reader.NextResult();
         public bool IsDBNull(string column) => m_reader.IsDBNull(m_reader.GetOrdinal(column));
 
         object Value(string column)

@@ -23,11 +23,6 @@ namespace Csla.Validation
 
     public class BrokenRulesCollection : List<BrokenRule>
     {
-        public string GetFirstMessage(string property)
-        {
-            return this.Where(r => r.Property == property).OrderBy(r => r.Severity).Select(r => r.Description).FirstOrDefault();
-        }
-
         public int ErrorCount => this.Count(r => r.Severity == RuleSeverity.Error);
 
         public override string ToString()
