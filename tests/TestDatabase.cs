@@ -79,6 +79,32 @@ namespace Dravidor.Cooperative.Tests
             }
         }
 
+        /// <summary>Inserts a project (projects have no editor here) and returns its id.</summary>
+        public Guid InsertProject(string number, string name)
+        {
+            Guid id = Guid.NewGuid();
+            Execute("insert into project (id, number, name) values (@id, @number, @name)", "@id", id, "@number", number, "@name", name);
+            return id;
+        }
+
+        /// <summary>Inserts a project object (Guid.Empty or null parent: top level) and returns its id.</summary>
+        public Guid InsertObject(Guid projectId, Guid? parentId, Guid classId, string name)
+        {
+            Guid id = Guid.NewGuid();
+            Execute("insert into generic_object (id, object_type, project_id, parent_generic_object_id, generic_class_id, name) "
+                + "values (@id, 0, @projectId, @parentId, @classId, @name)",
+                "@id", id, "@projectId", projectId, "@parentId", parentId == Guid.Empty ? null : parentId, "@classId", classId, "@name", name);
+            return id;
+        }
+
+        public Guid InsertPropertyType(string name, int dataType, Guid? unitTypeId = null)
+        {
+            Guid id = Guid.NewGuid();
+            Execute("insert into property_type (id, name, data_type, unit_type_id) values (@id, @name, @dataType, @unitTypeId)",
+                "@id", id, "@name", name, "@dataType", dataType, "@unitTypeId", unitTypeId);
+            return id;
+        }
+
         /// <summary>A name no other test uses.</summary>
         public static string Unique(string name) => name + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
 

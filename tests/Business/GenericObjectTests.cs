@@ -18,12 +18,7 @@ namespace Dravidor.Cooperative.Tests.Business
             m_db = db;
         }
 
-        Guid NewProject()
-        {
-            Guid id = Guid.NewGuid();
-            m_db.Execute("insert into project (id, number, name) values (@id, @number, 'Test project')", "@id", id, "@number", TestDatabase.Unique("P"));
-            return id;
-        }
+        Guid NewProject() => m_db.InsertProject(TestDatabase.Unique("P"), "Test project");
 
         /// <summary>A categorical property type (red = 1, green = 2, blue = 4) and its info.</summary>
         async Task<PropertyTypeInfo> NewCategoricalPropertyTypeAsync(bool isFlags)

@@ -26,30 +26,6 @@ namespace Dravidor.Cooperative.Tests.Business
 
         static string[] FieldNamesInOrder(ReportTemplate template) => template.Fields.OrderBy(f => f.SortOrder).Select(f => f.Name).ToArray();
 
-        Guid InsertProject(string number, string name)
-        {
-            Guid id = Guid.NewGuid();
-            m_database.Execute("insert into project (id, number, name) values (@id, @number, @name)", "@id", id, "@number", number, "@name", name);
-            return id;
-        }
-
-        Guid InsertObject(Guid projectId, Guid parentId, Guid classId, string name)
-        {
-            Guid id = Guid.NewGuid();
-            m_database.Execute("insert into generic_object (id, object_type, project_id, parent_generic_object_id, generic_class_id, name) "
-                + "values (@id, 0, @projectId, @parentId, @classId, @name)",
-                "@id", id, "@projectId", projectId, "@parentId", parentId == Guid.Empty ? (object)null : parentId, "@classId", classId, "@name", name);
-            return id;
-        }
-
-        Guid InsertPropertyType(string name, int dataType, Guid? unitTypeId = null)
-        {
-            Guid id = Guid.NewGuid();
-            m_database.Execute("insert into property_type (id, name, data_type, unit_type_id) values (@id, @name, @dataType, @unitTypeId)",
-                "@id", id, "@name", name, "@dataType", dataType, "@unitTypeId", unitTypeId);
-            return id;
-        }
-
         [Fact]
         public void LinksAndReportersSuitTheContext()
         {
@@ -118,7 +94,7 @@ namespace Dravidor.Cooperative.Tests.Business
         [Fact]
         public void FieldsMoveAndSelectedOnesGoToTheTop()
         {
-            InsertPropertyType(TestDatabase.Unique("Colour"), 1);
+            m_database.InsertPropertyType(TestDatabase.Unique("Colour"), 1);
             ReportTemplateFields fields = ReportTemplate.NewReportTemplate(ProjectObjectsType).Fields;
             ReportTemplateField name = fields[0], cls = fields[1], folder = fields[2];
 
@@ -141,16 +117,16 @@ namespace Dravidor.Cooperative.Tests.Business
         public async Task ReporterWritesTheProjectsObjectsWithTheVisibleFieldsInOrder()
         {
             string lengthName = TestDatabase.Unique("Length");
-            Guid lengthId = InsertPropertyType(lengthName, 12, new Guid("c0000000-0000-4000-8000-000000000001"));
+            Guid lengthId = m_database.InsertPropertyType(lengthName, 12, new Guid("c0000000-0000-4000-8000-000000000001"));
             Guid classId = Guid.NewGuid(), classPropertyId = Guid.NewGuid();
             m_database.Execute("insert into generic_class (id, name) values (@id, @name)", "@id", classId, "@name", TestDatabase.Unique("Beam"));
             m_database.Execute("insert into generic_class_property (id, generic_class_id, property_type_id, sort_order) values (@id, @classId, @typeId, 0)",
                 "@id", classPropertyId, "@classId", classId, "@typeId", lengthId);
-            Guid projectId = InsertProject("P-7", "Bridge");
-            Guid folderId = InsertObject(projectId, Guid.Empty, GenericClass.FOLDER_ID, "Deck");
-            Guid beamId = InsertObject(projectId, folderId, classId, "B <2>");
-            InsertObject(projectId, Guid.Empty, classId, "A1");
-            InsertObject(InsertProject("P-8", "Other"), Guid.Empty, classId, "Elsewhere");
+            Guid projectId = m_database.InsertProject("P-7", "Bridge");
+            Guid folderId = m_database.InsertObject(projectId, Guid.Empty, GenericClass.FOLDER_ID, "Deck");
+            Guid beamId = m_database.InsertObject(projectId, folderId, classId, "B <2>");
+            m_database.InsertObject(projectId, Guid.Empty, classId, "A1");
+            m_database.InsertObject(m_database.InsertProject("P-8", "Other"), Guid.Empty, classId, "Elsewhere");
             m_database.Execute("insert into generic_object_value (generic_object_id, generic_class_property_id, decimal_value) values (@id, @propertyId, 2.5)",
                 "@id", beamId, "@propertyId", classPropertyId);
 

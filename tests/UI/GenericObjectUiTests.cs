@@ -28,12 +28,7 @@ namespace Dravidor.Cooperative.Tests
         public GenericObjectUiTests(TestDatabase database) : base(database) { }
 
         #region Data
-        Guid NewProject()
-        {
-            Guid id = Guid.NewGuid();
-            Database.Execute("insert into project (id, number, name) values (@id, @number, 'Objects')", "@id", id, "@number", TestDatabase.Unique("O"));
-            return id;
-        }
+        Guid NewProject() => Database.InsertProject(TestDatabase.Unique("O"), "Objects");
 
         Guid NewCategorical(bool isFlags, params string[] values)
         {

@@ -28,13 +28,6 @@ namespace Dravidor.Cooperative.Tests
             return id;
         }
 
-        Guid InsertProject()
-        {
-            Guid id = Guid.NewGuid();
-            Database.Execute("INSERT INTO project (id, number, name, internal_name, folder_path) VALUES (@id, 'R-1', 'Reports', 'r', '')", "@id", id);
-            return id;
-        }
-
         bool Exists(string name) => (long)Database.Execute("SELECT count(*) FROM report_template WHERE name = @name", "@name", name) > 0;
 
         static ReportTemplate Load(Guid id) => ReportTemplate.GetReportTemplateAsync(id, s_type).Result;
@@ -216,7 +209,7 @@ namespace Dravidor.Cooperative.Tests
             FormReportTemplateEdit.RegisterReportTemplateHelper(new MenuHelper());
             string name = TestDatabase.Unique("Original"), copy = TestDatabase.Unique("Copy");
             Guid id = InsertTemplate(name);
-            var templates = new FormReportTemplateBase(s_type, new ReportContext { ProjectId = InsertProject() });
+            var templates = new FormReportTemplateBase(s_type, new ReportContext { ProjectId = Database.InsertProject("R-1", "Reports") });
             FormReportTemplateEdit form = Show(new FormReportTemplateEdit(templates, Load(id)));
             Assert.True(Find<Control>(form, "btnMenuMore").Visible);
             Assert.Contains("From the helper", form.MenuMore.Items.Cast<ToolStripItem>().Select(i => i.Text));
@@ -239,20 +232,12 @@ namespace Dravidor.Cooperative.Tests
             templates.Dispose();
         }
 
-        Guid InsertObject(Guid projectId, Guid? parentId, Guid classId, string name)
-        {
-            Guid id = Guid.NewGuid();
-            Database.Execute("INSERT INTO generic_object (id, object_type, project_id, parent_generic_object_id, generic_class_id, name) "
-                + "VALUES (@id, 0, @project, @parent, @class, @name)", "@id", id, "@project", projectId, "@parent", parentId, "@class", classId, "@name", name);
-            return id;
-        }
-
         [Fact]
         public void CreateReportButtonOfTheMainWindowWritesTheReportForThePickedArea()
         {
-            Guid projectId = InsertProject(), classId = Guid.NewGuid();
+            Guid projectId = Database.InsertProject("R-1", "Reports"), classId = Guid.NewGuid();
             Database.Execute("INSERT INTO generic_class (id, name) VALUES (@id, @name)", "@id", classId, "@name", TestDatabase.Unique("Beam"));
-            InsertObject(projectId, InsertObject(projectId, null, GenericClass.FOLDER_ID, "Level 1"), classId, "B-101");
+            Database.InsertObject(projectId, Database.InsertObject(projectId, null, GenericClass.FOLDER_ID, "Level 1"), classId, "B-101");
             string name = TestDatabase.Unique("Areas");
             InsertTemplate(name, "North" + Environment.NewLine + "South");
             string pattern = "R-1 Reports - " + name + " - *.html";
@@ -291,7 +276,7 @@ namespace Dravidor.Cooperative.Tests
         public void ReportWindowAddsCustomisesReadOnlyAndDeletesTemplates()
         {
             string added = TestDatabase.Unique("Added");
-            FormReportCreate form = Show(new FormReportCreate(s_type, new ReportContext { ProjectId = InsertProject() }));
+            FormReportCreate form = Show(new FormReportCreate(s_type, new ReportContext { ProjectId = Database.InsertProject("R-1", "Reports") }));
             Grid grid = Find<Grid>(form, "grid");
             Answer(f => f is FormReportTemplateEdit, f =>
             {

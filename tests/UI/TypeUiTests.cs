@@ -39,14 +39,6 @@ namespace Dravidor.Cooperative.Tests
             return id;
         }
 
-        Guid InsertPropertyType(string name, DataTypeEnum dataType)
-        {
-            Guid id = Guid.NewGuid();
-            Database.Execute("insert into property_type (id, name, data_type) values (@id, @name, @dataType)",
-                "@id", id, "@name", name, "@dataType", (int)dataType);
-            return id;
-        }
-
         T ShowLoaded<T>(T form) where T : Form
         {
             Show(form);
@@ -58,7 +50,7 @@ namespace Dravidor.Cooperative.Tests
         public void PropertyTypesEditCreatesACategoricalTypeWithAUnit()
         {
             Guid categoricalId = InsertCategoricalDataType(TestDatabase.Unique("Colours"));
-            InsertPropertyType(TestDatabase.Unique("Existing"), DataTypeEnum.TextualShort);
+            Database.InsertPropertyType(TestDatabase.Unique("Existing"), (int)DataTypeEnum.TextualShort);
             string name = TestDatabase.Unique("Colour");
 
             FormPropertyTypesEdit form = ShowLoaded(new FormPropertyTypesEdit());
@@ -84,7 +76,7 @@ namespace Dravidor.Cooperative.Tests
         public void PropertyTypesEditBlocksABrokenRuleAndCancelDiscardsEverything()
         {
             string kept = TestDatabase.Unique("Kept");
-            InsertPropertyType(kept, DataTypeEnum.Integer);
+            Database.InsertPropertyType(kept, (int)DataTypeEnum.Integer);
             string added = TestDatabase.Unique("Categorical without type");
 
             FormPropertyTypesEdit form = ShowLoaded(new FormPropertyTypesEdit());
@@ -109,7 +101,7 @@ namespace Dravidor.Cooperative.Tests
         public void PropertyTypeInUseIsNotDeleted()
         {
             string used = TestDatabase.Unique("Used");
-            Guid usedId = InsertPropertyType(used, DataTypeEnum.Date);
+            Guid usedId = Database.InsertPropertyType(used, (int)DataTypeEnum.Date);
             Guid classId = Guid.NewGuid();
             Database.Execute("insert into generic_class (id, name) values (@id, @name)", "@id", classId, "@name", TestDatabase.Unique("Class"));
             Database.Execute("insert into generic_class_property (id, generic_class_id, property_type_id, sort_order) values (@id, @classId, @typeId, 0)",
