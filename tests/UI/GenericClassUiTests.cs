@@ -34,15 +34,6 @@ namespace Dravidor.Cooperative.Tests
             return form;
         }
 
-        static void Click(Control parent, string text)
-        {
-            Button button = All(parent).OfType<Button>().First(b => b.Text == text && b.Visible);
-            button.PerformClick();
-        }
-
-        static System.Collections.Generic.IEnumerable<Control> All(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-
         /// <summary>Answers the next delete question (a message box) with Yes.</summary>
         static void AnswerYes() => AnswerDialog<Form>(form => Click(form, All(form).OfType<Button>().Any(b => b.Text == "&Yes") ? "&Yes" : "Yes"));
 

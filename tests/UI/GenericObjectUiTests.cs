@@ -84,20 +84,10 @@ namespace Dravidor.Cooperative.Tests
         /// <summary>The editor of the property with that name.</summary>
         CtlDataTypeBase Editor(Control root, string property)
         {
-            return Descendants(root).OfType<CtlDataTypeBase>().Single(c => Find<Label>(c, "lblProperty").Text == property + m_suffix + ":");
+            return All(root).OfType<CtlDataTypeBase>().Single(c => Find<Label>(c, "lblProperty").Text == property + m_suffix + ":");
         }
 
-        static IEnumerable<Control> Descendants(Control root)
-        {
-            foreach (Control child in root.Controls)
-            {
-                yield return child;
-                foreach (Control descendant in Descendants(child))
-                    yield return descendant;
-            }
-        }
-
-        static T Inner<T>(CtlDataTypeBase editor) where T : Control => Descendants(editor).OfType<T>().First();
+        static T Inner<T>(CtlDataTypeBase editor) where T : Control => All(editor).OfType<T>().First();
 
         /// <summary>Runs the private handler that a click on the control runs.</summary>
         static void Invoke(object target, string handler, params object[] arguments)
@@ -116,7 +106,7 @@ namespace Dravidor.Cooperative.Tests
         FormGenericObjectEdit ShowEditor(Guid objectId)
         {
             FormGenericObjectEdit form = Show(new FormGenericObjectEdit(objectId, 0));
-            WaitFor(() => !form.UseWaitCursor && Descendants(form).OfType<CtlDataTypeBase>().Any());
+            WaitFor(() => !form.UseWaitCursor && All(form).OfType<CtlDataTypeBase>().Any());
             return form;
         }
         #endregion
@@ -164,12 +154,12 @@ namespace Dravidor.Cooperative.Tests
             Inner<MaskedTextBox>(Editor(form, "Ref")).Text = reference.ToString();
             Inner<ComboBox>(Editor(form, "Colour")).SelectedValue = 2L;
             CtlDataTypeBase flags = Editor(form, "Features");
-            foreach (CheckBox box in Descendants(flags).OfType<CheckBox>().Where(b => b.Text != "Parking"))
+            foreach (CheckBox box in All(flags).OfType<CheckBox>().Where(b => b.Text != "Parking"))
             {
                 box.Checked = true;
                 Invoke(flags, "OnClick", box, EventArgs.Empty);
             }
-            TypeUiTests.Button(form, "OK").PerformClick();
+            Button(form, "OK").PerformClick();
             WaitFor(() => !form.Visible);
 
             Assert.Equal("", Errors);
@@ -208,13 +198,13 @@ namespace Dravidor.Cooperative.Tests
                 WaitFor(() => grid.Rows.Count > 0);
                 Find<SearchBox>(dialog, "searchBox").Text = (string)Database.Execute("select number from project where id = @id", "@id", otherProjectId);
                 WaitFor(() => grid.Rows.Count == 1);
-                TypeUiTests.Button(dialog, "OK").PerformClick();
+                Button(dialog, "OK").PerformClick();
             });
-            AnswerDialog<FormProjectGenericObjectSelect>(dialog => TypeUiTests.Button(dialog, "OK").PerformClick());
+            AnswerDialog<FormProjectGenericObjectSelect>(dialog => Button(dialog, "OK").PerformClick());
             Invoke(edit, "CopyValuesFromAnotherObject", null, null);
             Assert.Equal("7", Inner<TextBox>(Editor(form, "Count")).Text);
 
-            TypeUiTests.Button(form, "OK").PerformClick();
+            Button(form, "OK").PerformClick();
             WaitFor(() => !form.Visible);
             Assert.Equal("", Errors);
             Assert.Equal(7L, Value(objectId, "Count", "integer_value"));
@@ -230,11 +220,11 @@ namespace Dravidor.Cooperative.Tests
 
             FormGenericObjectEdit form = ShowEditor(objectId);
             Inner<TextBox>(Editor(form, "Count")).Text = "500";
-            TypeUiTests.Button(form, "OK").PerformClick();
+            Button(form, "OK").PerformClick();
             WaitFor(() => Errors.Length > 0);
             Assert.True(form.Visible);
 
-            TypeUiTests.Button(form, "Cancel").PerformClick();
+            Button(form, "Cancel").PerformClick();
             WaitFor(() => !form.Visible);
             Assert.Equal(3L, Value(objectId, "Count", "integer_value"));
         }
@@ -244,17 +234,17 @@ namespace Dravidor.Cooperative.Tests
         {
             FormGenericObjectEdit form = Show(new FormGenericObjectEdit(Guid.NewGuid(), 0));
             WaitFor(() => Errors.Length > 0);
-            Assert.Empty(Descendants(form).OfType<CtlDataTypeBase>());
+            Assert.Empty(All(form).OfType<CtlDataTypeBase>());
         }
     
         /// <summary>Opens the grid editor the way the object list's button does, answering the class dialog.</summary>
         FormGenericObjectsEdit ShowGridEditor()
         {
-            AnswerDialog<FormGenericClassSelect>(dialog => TypeUiTests.Button(dialog, "OK").PerformClick());
+            AnswerDialog<FormGenericClassSelect>(dialog => Button(dialog, "OK").PerformClick());
             var task = new ProgramGenericDataUI().ShowMultipleGenericObjectsEditorAsync(m_projectId, new[] { m_classId });
             WaitFor(() => task.IsCompleted);
             FormGenericObjectsEdit form = Application.OpenForms.OfType<FormGenericObjectsEdit>().Single();
-            WaitFor(() => Descendants(form).OfType<CtlDataTypeBase>().Any());
+            WaitFor(() => All(form).OfType<CtlDataTypeBase>().Any());
             return form;
         }
 
@@ -310,7 +300,7 @@ namespace Dravidor.Cooperative.Tests
             Assert.True(title.btnCopyValue.Visible && title.btnCopyValue.Enabled);
             title.btnCopyValue.PerformClick();
             Assert.Equal("Alpha", Cell(grid, "B", "Title"));
-            TypeUiTests.Button(form, "OK").PerformClick();
+            Button(form, "OK").PerformClick();
             WaitFor(() => !form.Visible);
 
             Assert.Equal("", Errors);
@@ -338,7 +328,7 @@ namespace Dravidor.Cooperative.Tests
             Pump(600);
             Assert.Equal("", Cell(grid, "B", "Title"));
 
-            TypeUiTests.Button(form, "Cancel").PerformClick();
+            Button(form, "Cancel").PerformClick();
             WaitFor(() => !form.Visible);
             Assert.Equal("Saved", Value(a, "Title", "string_value"));
             Assert.Null(Value(b, "Title", "string_value"));
@@ -351,7 +341,7 @@ namespace Dravidor.Cooperative.Tests
             {
                 TreeView tree = Find<TreeView>(dialog, "tree");
                 tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == name);
-                TypeUiTests.Button(dialog, "OK").PerformClick();
+                Button(dialog, "OK").PerformClick();
             });
         }
 
@@ -365,19 +355,19 @@ namespace Dravidor.Cooperative.Tests
             var project = Dravidor.Cooperative.Business.CoProjectInfo.GetCoProjectInfoAsync(m_projectId).Result;
 
             Form form = ControlForms.ShowExtendedDataEdit(null, project);
-            CtlExtendedDataEdit edit = Descendants(form).OfType<CtlExtendedDataEdit>().Single();
+            CtlExtendedDataEdit edit = All(form).OfType<CtlExtendedDataEdit>().Single();
             AnswerObjectSelect("A");
-            TypeUiTests.Button(form, "Choose object...").PerformClick();
+            Button(form, "Choose object...").PerformClick();
             Inner<TextBox>(Editor(edit, "Title")).Text = "Alpha";
-            TypeUiTests.Button(form, "Save").PerformClick();
+            Button(form, "Save").PerformClick();
             WaitFor(() => "Alpha".Equals(Value(a, "Title", "string_value")));
 
-            TypeUiTests.Button(form, "Clear").PerformClick();
-            Assert.Empty(Descendants(edit).OfType<CtlDataTypeBase>());
+            Button(form, "Clear").PerformClick();
+            Assert.Empty(All(edit).OfType<CtlDataTypeBase>());
             Assert.False(Find<Panel>(edit, "pnlTop").Visible);
 
             AnswerObjectSelect("B");
-            TypeUiTests.Button(form, "Choose object...").PerformClick();
+            Button(form, "Choose object...").PerformClick();
             Pump(100);
             Assert.Equal("Bravo", Inner<TextBox>(Editor(edit, "Title")).Text);
             Assert.True(Editor(edit, "Title").Visible);

@@ -32,10 +32,6 @@ namespace Dravidor.Cooperative.Tests
 
         static ReportTemplate Load(Guid id) => ReportTemplate.GetReportTemplateAsync(id, s_type).Result;
 
-        static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-
-        static void Click(Control parent, string text) => All(parent).OfType<Button>().Single(b => b.Visible && b.Text.Replace("&", "") == text).PerformClick();
-
         static string[] Names(DataGridView grid) => grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem.ToString()).ToArray();
 
         static DataGridViewRow Row(DataGridView grid, string name) => grid.Rows.Cast<DataGridViewRow>().Single(r => r.DataBoundItem.ToString() == name);

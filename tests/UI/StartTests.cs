@@ -34,19 +34,6 @@ namespace Dravidor.Cooperative.Tests
                 Directory.Delete(m_configHome, true);
         }
 
-        static void Click(Control parent, string text)
-        {
-            foreach (Control control in parent.Controls)
-            {
-                if (control is Button button && button.Text == text && button.Visible)
-                {
-                    button.PerformClick();
-                    return;
-                }
-                Click(control, text);
-            }
-        }
-
         [Fact]
         public void StartWithoutConnectionChoosesSavesAndUpdatesANewDatabaseThenOpensTheProject()
         {

@@ -15,13 +15,6 @@ namespace Dravidor.Cooperative.Tests
 
         public TypeUiTests(TestDatabase database) : base(database) { }
 
-        /// <summary>The button of the form with that caption (New, Delete, OK, Cancel).</summary>
-        internal static Button Button(Control parent, string text)
-        {
-            return parent.Controls.Cast<Control>().Select(c => c is Button && c.Text == text ? (Button)c : Button(c, text))
-                .FirstOrDefault(b => b != null);
-        }
-
         static void Select(Grid grid, Func<DataGridViewRow, bool> row)
         {
             grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(row).Cells[0];

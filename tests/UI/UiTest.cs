@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -91,6 +92,16 @@ namespace Dravidor.Cooperative.Tests
         {
             return (T)parent.Controls.Find(name, true).Single();
         }
+
+        /// <summary>The controls below parent, at any depth.</summary>
+        protected static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
+        /// <summary>The button below parent with that caption (ignoring the mnemonic '&amp;').</summary>
+        protected static Button Button(Control parent, string text) => All(parent).OfType<Button>().First(b => b.Text.Replace("&", "") == text.Replace("&", ""));
+
+        /// <summary>Clicks the visible button below parent with that caption.</summary>
+        protected static void Click(Control parent, string text) =>
+            All(parent).OfType<Button>().First(b => b.Visible && b.Text.Replace("&", "") == text.Replace("&", "")).PerformClick();
 
         public virtual void Dispose()
         {
