@@ -93,11 +93,17 @@ namespace Dravidor.Cooperative
             return form;
         }
 
-        /// <summary>A file name setting relative to the project's folder.</summary>
-        public static Form ShowFileNameEditor(Form owner, CoProjectInfo project)
+        /// <summary>The file types that the file name setting's dialogs offer.</summary>
+        public const string FileNameFilter = "HTML files (*.html)|*.html|All files (*.*)|*.*";
+
+        /// <summary>A file name setting relative to the project's folder, browsing to open or to save a file.</summary>
+        public static Form ShowFileNameEditor(Form owner, CoProjectInfo project, CtlFileNameEditor.FileBrowserType type)
         {
             FileNameEditor editor = FileNameEditor.NewFileNameEditor(project?.FolderPath ?? string.Empty, string.Empty, string.Empty);
             CtlFileNameEditor ctl = new CtlFileNameEditor();
+            // The filter goes to the dialogs of the current type, so the type comes first.
+            ctl.Type = type;
+            ctl.SetFilters(FileNameFilter);
             ctl.BindUI(editor);
             Form form = NewForm(owner, "File name", ctl, ("Show path", (s, e) => MessageBox.Show(editor.GetFilePathAPF(), "File name")));
             form.Show();

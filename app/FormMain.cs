@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Dravidor.Cooperative.Business;
@@ -16,6 +17,7 @@ namespace Dravidor.Cooperative
     {
         #region Fields
         Guid m_projectId;
+        Guid m_jobId;
         CoProjectInfo m_project;
         MenuStrip m_menu;
         Panel m_pnlTop;
@@ -52,10 +54,12 @@ namespace Dravidor.Cooperative
             AddMenu("&Select",
                 Item("&Project...", (s, e) => SelectProject()),
                 Item("Project and &job...", SelectProjectAndJob),
+                Item("Project &objects...", SelectProjectObjects),
                 Item("&Drawing...", SelectDrawing));
             AddMenu("&Controls",
                 Item("&Extended data...", (s, e) => ControlForms.ShowExtendedDataEdit(this, m_project)),
-                Item("&File name...", (s, e) => ControlForms.ShowFileNameEditor(this, m_project)),
+                Item("&File name (open)...", (s, e) => ControlForms.ShowFileNameEditor(this, m_project, CtlFileNameEditor.FileBrowserType.Open)),
+                Item("File &name (save)...", (s, e) => ControlForms.ShowFileNameEditor(this, m_project, CtlFileNameEditor.FileBrowserType.Save)),
                 Item("F&older...", (s, e) => ControlForms.ShowFolderEditor(this, m_project)));
 
             Controls.Add(m_ctlGenericObjectList);
@@ -89,7 +93,12 @@ namespace Dravidor.Cooperative
 
         void SelectConnection(object sender, EventArgs e)
         {
-            if (CoUIHelper.SelectConnectionString(Program.ProductName) != null)
+            if (CoUIHelper.SelectConnectionString(Program.ProductName) == null)
+                return;
+            // Cancelling the update disconnects, as at the start.
+            if (!Program.UpdateDatabase())
+                Close();
+            else
                 SelectProject();
         }
 
@@ -111,11 +120,22 @@ namespace Dravidor.Cooperative
             new ReportHelper(m_btnCreateReport, m_toolTip).SetUpMenuAndClickEvent();
         }
 
+        /// <summary>Preselects the current project and the job picked last.</summary>
         void SelectProjectAndJob(object sender, EventArgs e)
         {
-            JobInfo job = CoUIHelper.SelectJobInfo();
-            if (job != null)
-                m_lblStatus.Text = "Job: " + job.Number + " " + job.Name;
+            FormProjectAndJobSelect form = new FormProjectAndJobSelect(m_projectId, m_jobId);
+            if (form.ShowDialog(this) != DialogResult.OK || form.JobInfo == null)
+                return;
+            m_jobId = form.JobInfo.Id;
+            m_lblStatus.Text = "Job: " + form.JobInfo.Number + " " + form.JobInfo.Name;
+        }
+
+        /// <summary>Checks objects of the current project (a folder checks its children).</summary>
+        void SelectProjectObjects(object sender, EventArgs e)
+        {
+            FormProjectGenericObjectSelect form = new FormProjectGenericObjectSelect(m_projectId, true);
+            if (form.ShowDialog(this) == DialogResult.OK)
+                m_lblStatus.Text = "Objects: " + string.Join(", ", form.MultiSelected.Select(o => o.Name));
         }
 
         void SelectDrawing(object sender, EventArgs e)

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using Dravidor.Cooperative.Business;
 using Dravidor.Cooperative.WindowsUI;
+using Dravidor.Windows;
 
 namespace Dravidor.Cooperative
 {
@@ -31,7 +32,35 @@ namespace Dravidor.Cooperative
                 && CoUIHelper.SelectConnectionString(ProductName, true) == null)
                 return false;
 
-            DatabaseUpdater databaseUpdater = new DatabaseUpdater();
+            if (!UpdateDatabase())
+                return false;
+
+            // A load failure is shown here; the report menus then stay empty.
+            CoUIHelper.TryGetReportInterfaceConsumer();
+
+            GenericDataUI.Instance = new ProgramGenericDataUI();
+            ReportTemplateUI.Instance = new ProgramReportTemplateUI();
+            return true;
+        }
+
+        /// <summary>
+        /// Brings the current database up to the scripts (FormDatabaseUpdater). A connection that does
+        /// not open is shown and another one is asked for. False when the user cancelled.
+        /// </summary>
+        public static bool UpdateDatabase()
+        {
+            DatabaseUpdater databaseUpdater = null;
+            while (databaseUpdater == null)
+            {
+                try { databaseUpdater = new DatabaseUpdater(); }
+                catch (Exception ex)
+                {
+                    FormMessage.ShowError(ex);
+                    if (CoUIHelper.SelectConnectionString(ProductName, true) == null)
+                        return false;
+                }
+            }
+
             if (databaseUpdater.DatabaseVersion < databaseUpdater.ScriptVersion)
             {
                 using (FormDatabaseUpdater form = new FormDatabaseUpdater(databaseUpdater))
@@ -40,12 +69,6 @@ namespace Dravidor.Cooperative
                         return false;
                 }
             }
-
-            // A load failure is shown here; the report menus then stay empty.
-            CoUIHelper.TryGetReportInterfaceConsumer();
-
-            GenericDataUI.Instance = new ProgramGenericDataUI();
-            ReportTemplateUI.Instance = new ProgramReportTemplateUI();
             return true;
         }
     }

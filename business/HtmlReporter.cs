@@ -173,31 +173,36 @@ namespace Dravidor.Cooperative.Business
             return "<" + tag + " style=\"text-align: " + field.AlignmentHorizontal.ToString().ToLowerInvariant() + "\">" + Encode(text) + "</" + tag + ">";
         }
 
-        /// <summary>The value as text: the categorical value(s), else the one typed column that is set.</summary>
+        /// <summary>The value as text, read by the property's data type as the object editor shows it.</summary>
         static string FormatValue(SafeDataReader dr)
         {
             string unit = dr.GetString("symbol").Length > 0 ? " " + dr.GetString("symbol") : string.Empty;
-            if (!dr.IsDBNull("categorical_data_type_id"))
-                return dr.GetString("categorical_value");
-            if (!dr.IsDBNull("string_value"))
-                return dr.GetString("string_value");
-            if (!dr.IsDBNull("integer_value"))
-                return dr.GetInt64("integer_value").ToString(CultureInfo.CurrentCulture) + unit;
-            if (!dr.IsDBNull("decimal_value"))
-                return dr.GetDecimal("decimal_value").ToString(CultureInfo.CurrentCulture) + unit;
-            if (!dr.IsDBNull("date_value"))
-                return dr.GetNullableDateTime("date_value").Value.ToString("d", CultureInfo.CurrentCulture);
-            if (!dr.IsDBNull("bool_value"))
+            switch ((DataTypeEnum)dr.GetInt32("data_type"))
             {
-                bool value = dr.GetBoolean("bool_value");
-                switch ((DataTypeEnum)dr.GetInt32("data_type"))
-                {
-                    case DataTypeEnum.Boolean: return value ? "On" : "Off";
-                    case DataTypeEnum.CheckBox: return value ? "Yes" : "No";
-                    default: return value ? "True" : "False";
-                }
+                case DataTypeEnum.CategoricalDataType:
+                    return dr.GetString("categorical_value");
+                case DataTypeEnum.Integer:
+                    return dr.IsDBNull("integer_value") ? string.Empty : dr.GetInt64("integer_value").ToString(CultureInfo.CurrentCulture) + unit;
+                case DataTypeEnum.Decimal:
+                    return dr.IsDBNull("decimal_value") ? string.Empty : dr.GetDecimal("decimal_value").ToString(CultureInfo.CurrentCulture) + unit;
+                case DataTypeEnum.Date:
+                    return dr.IsDBNull("date_value") ? string.Empty : dr.GetNullableDateTime("date_value").Value.ToString("d", CultureInfo.CurrentCulture);
+                case DataTypeEnum.Boolean:
+                    return FormatBool(dr, "On", "Off");
+                case DataTypeEnum.CheckBox:
+                    return FormatBool(dr, "Yes", "No");
+                case DataTypeEnum.CheckBoxLiteral:
+                    return FormatBool(dr, "True", "False");
+                case DataTypeEnum.GUID:
+                    return dr.IsDBNull("guid_value") ? string.Empty : dr.GetGuid("guid_value").ToString();
+                default:
+                    return dr.GetString("string_value");
             }
-            return dr.IsDBNull("guid_value") ? string.Empty : dr.GetGuid("guid_value").ToString();
+        }
+
+        static string FormatBool(SafeDataReader dr, string trueText, string falseText)
+        {
+            return dr.IsDBNull("bool_value") ? string.Empty : dr.GetBoolean("bool_value") ? trueText : falseText;
         }
     }
 }

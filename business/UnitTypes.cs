@@ -9,7 +9,7 @@ namespace Dravidor.Cooperative.Business
 {
     /// <summary>
     /// A unit of measure. A new one may be given its own id; a built-in one, or one that a property
-    /// type uses, can be neither changed nor deleted (CanEdit false).
+    /// type uses, can be neither renamed nor deleted (CanEdit false); its symbol may change.
     /// </summary>
     public class UnitType : BusinessBase<UnitType>
     {
@@ -38,20 +38,18 @@ namespace Dravidor.Cooperative.Business
         public string Name
         {
             get { return GetProperty(NameProperty); }
-            set { SetEditable(NameProperty, value); }
+            set
+            {
+                if (!CanEdit && Name != (value ?? ""))
+                    throw new InvalidOperationException(string.Format("The unit type '{0}' is built in or in use and can not be renamed.", Name));
+                SetProperty(NameProperty, value);
+            }
         }
 
         public string Symbol
         {
             get { return GetProperty(SymbolProperty); }
-            set { SetEditable(SymbolProperty, value); }
-        }
-
-        void SetEditable(PropertyInfo<string> property, string value)
-        {
-            if (!CanEdit && GetProperty(property) != (value ?? ""))
-                throw new InvalidOperationException(string.Format("The unit type '{0}' is built in or in use and can not be changed.", Name));
-            SetProperty(property, value);
+            set { SetProperty(SymbolProperty, value); }
         }
 
         public override string ToString() => Name;
@@ -84,16 +82,17 @@ namespace Dravidor.Cooperative.Business
             return unitType;
         }
 
-        // The conditions repeat CanEdit in the database, so a unit that became used meanwhile is refused too.
+        // The conditions repeat CanEdit in the database, so a unit that became used meanwhile is refused too
+        // (its symbol alone may still change).
         const string Editable = "not is_builtin and not exists (select 1 from property_type p where p.unit_type_id = unit_type.id)";
 
         internal void Write(NpgsqlConnection cn)
         {
             if (IsNew)
                 Db.Command(cn, "insert into unit_type (id, name, symbol) values (@id, @name, @symbol)", "@id", Id, "@name", Name, "@symbol", Symbol).ExecuteNonQuery();
-            else if (Db.Command(cn, "update unit_type set name = @name, symbol = @symbol where id = @id and " + Editable,
+            else if (Db.Command(cn, "update unit_type set name = @name, symbol = @symbol where id = @id and (name = @name or " + Editable + ")",
                 "@id", Id, "@name", Name, "@symbol", Symbol).ExecuteNonQuery() == 0)
-                throw new InvalidOperationException(string.Format("The unit type '{0}' is built in or in use and can not be changed.", Name));
+                throw new InvalidOperationException(string.Format("The unit type '{0}' is built in or in use and can not be renamed.", Name));
         }
 
         internal void DeleteSelf(NpgsqlConnection cn)

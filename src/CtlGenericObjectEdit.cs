@@ -116,7 +116,7 @@ namespace Dravidor.Cooperative.WindowsUI
 					if (formProject.ShowDialog() != DialogResult.OK)
 						return;
 
-			projectId = formProject.Selected.Id;
+			projectId = formProject.Selected?.Id ?? Guid.Empty;
 			// An empty selected id means no project was chosen, so nothing is copied.
 			if (projectId == Guid.Empty)
 				return;

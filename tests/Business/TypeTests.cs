@@ -98,8 +98,8 @@ namespace Dravidor.Cooperative.Tests.Business
             await propertyTypes.SaveAsync();
 
             Assert.False((await UnitTypes.GetUnitTypesAsync()).Single(u => u.Id == newton.Id).CanEdit);
-            // The copy loaded before the unit came into use is refused by the database.
-            saved.Symbol = "kN";
+            // A rename of the copy loaded before the unit came into use is refused by the database.
+            saved.Name = TestDatabase.Unique("kilonewton");
             await Assert.ThrowsAsync<InvalidOperationException>(() => reloaded.SaveAsync());
         }
 

@@ -192,6 +192,15 @@ namespace Dravidor.Cooperative.Tests
             Invoke(edit, "CopyNameToFirstProperty", null, null);
             Assert.Equal("Press", Inner<TextBox>(Editor(form, "Title")).Text);
 
+            // A search that hides every project picks none: nothing is copied.
+            AnswerDialog<FormProjectSelect>(dialog =>
+            {
+                Find<SearchBox>(dialog, "searchBox").Text = "no such project";
+                WaitFor(() => Find<Grid>(dialog, "grid").Rows.Count == 0);
+                Button(dialog, "OK").PerformClick();
+            });
+            Invoke(edit, "CopyValuesFromAnotherObject", null, null);
+
             AnswerDialog<FormProjectSelect>(dialog =>
             {
                 Grid grid = Find<Grid>(dialog, "grid");
@@ -290,8 +299,12 @@ namespace Dravidor.Cooperative.Tests
             Find<SearchBox>(form, "searchBox").Text = "";
             WaitFor(() => grid.Rows.Count == 3);
 
-            SelectRows(grid, "A", "B");
+            // One row, then a second as a Ctrl+click adds it: the copy buttons follow the count.
+            SelectRows(grid, "A");
+            grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[1].Value == "B").Selected = true;
+            Pump(50);
             CtlDataTypeBase code = Editor(form, "Code");
+            Assert.True(code.btnCopyValue.Enabled);
             Inner<TextBox>(code).Text = "K1";
             Invoke(code, "OnValueKeyUp", null, null);
             WaitFor(() => Cell(grid, "B", "Code") == "K1");

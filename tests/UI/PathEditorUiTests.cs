@@ -99,21 +99,22 @@ namespace Dravidor.Cooperative.Tests
         [Fact]
         public void FileNameSavesAndOpensThroughItsFilteredDialog()
         {
-            CtlFileNameEditor ctl = ControlForms.ShowFileNameEditor(null, InsertProject()).Controls.OfType<CtlFileNameEditor>().Single();
+            CoProjectInfo project = InsertProject();
+            CtlFileNameEditor ctl = ControlForms.ShowFileNameEditor(null, project, CtlFileNameEditor.FileBrowserType.Save).Controls.OfType<CtlFileNameEditor>().Single();
             Pump();
             var editor = (FileNameEditor)ctl.bindObject.DataSource;
             Find<ComboBox>(ctl, "cboFolderType").SelectedValue = FolderTypeAPSJF.ProjectRelative;
 
-            ctl.Type = CtlFileNameEditor.FileBrowserType.Save;
-            ctl.SetFilters("CSV files (*.csv)|*.csv");
-            Assert.Equal("CSV files (*.csv)|*.csv", Assert.IsType<SaveFileDialog>(ctl.FileDialog).Filter);
+            Assert.Equal(ControlForms.FileNameFilter, Assert.IsType<SaveFileDialog>(ctl.FileDialog).Filter);
             AnswerFileDialog("Save", "list");
             Find<Button>(ctl, "btnBrowse").PerformClick();
-            Assert.Equal(Path.Combine(m_projectFolder, "list.csv"), editor.GetFilePathAPF());
+            Assert.Equal(Path.Combine(m_projectFolder, "list.html"), editor.GetFilePathAPF());
 
-            ctl.Type = CtlFileNameEditor.FileBrowserType.Open;
-            ctl.SetFilters("Text files (*.txt)|*.txt");
-            Assert.IsType<OpenFileDialog>(ctl.FileDialog);
+            ctl = ControlForms.ShowFileNameEditor(null, project, CtlFileNameEditor.FileBrowserType.Open).Controls.OfType<CtlFileNameEditor>().Single();
+            Pump();
+            editor = (FileNameEditor)ctl.bindObject.DataSource;
+            Find<ComboBox>(ctl, "cboFolderType").SelectedValue = FolderTypeAPSJF.ProjectRelative;
+            Assert.Equal(ControlForms.FileNameFilter, Assert.IsType<OpenFileDialog>(ctl.FileDialog).Filter);
             AnswerFileDialog("Open", Path.Combine(m_siteFolder, "inner", "a.txt"));
             Find<Button>(ctl, "btnBrowse").PerformClick();
             Assert.Equal(FolderTypeAPSJF.SiteFolderRelative, editor.FolderType);

@@ -233,7 +233,19 @@ namespace Dravidor.Cooperative.Tests
         {
             Guid projectId = Database.InsertProject("R-1", "Reports"), classId = Guid.NewGuid();
             Database.Execute("INSERT INTO generic_class (id, name) VALUES (@id, @name)", "@id", classId, "@name", TestDatabase.Unique("Beam"));
-            Database.InsertObject(projectId, Database.InsertObject(projectId, null, GenericClass.FOLDER_ID, "Level 1"), classId, "B-101");
+            // An integer with a unit, a decimal and an on/off value, stored as the object editor stores them.
+            Guid[] typeIds = { Database.InsertPropertyType(TestDatabase.Unique("Count"), 11, new Guid("c0000000-0000-4000-8000-000000000001")),
+                Database.InsertPropertyType(TestDatabase.Unique("Weight"), 12), Database.InsertPropertyType(TestDatabase.Unique("Painted"), 8) };
+            for (int i = 0; i < typeIds.Length; i++)
+                Database.Execute("INSERT INTO generic_class_property (id, generic_class_id, property_type_id, sort_order) VALUES (@id, @classId, @typeId, @i)",
+                    "@id", Guid.NewGuid(), "@classId", classId, "@typeId", typeIds[i], "@i", i);
+            Guid beamId = Database.InsertObject(projectId, Database.InsertObject(projectId, null, GenericClass.FOLDER_ID, "Level 1"), classId, "B-101");
+            IGenericObject beam = GenericObjectBase.GetGenericObject(beamId, GenericObjectType.Project);
+            beam.GenericObject.Properties[0].IntegerValue = 12;
+            beam.GenericObject.Properties[1].DecimalValue = 2.5m;
+            beam.GenericObject.Properties[2].BoolValue = true;
+            var saved = beam.SaveAsync();
+            WaitFor(() => saved.IsCompleted);
             string name = TestDatabase.Unique("Areas");
             InsertTemplate(name, "North" + Environment.NewLine + "South");
             string pattern = "R-1 Reports - " + name + " - *.html";
@@ -266,6 +278,9 @@ namespace Dravidor.Cooperative.Tests
             Assert.Contains("<h2>South</h2>", html);
             Assert.Contains("<td style=\"text-align: left\">B-101</td><td style=\"text-align: left\">", html);
             Assert.Contains("<td style=\"text-align: left\">Level 1</td>", html);
+            Assert.Contains("<td style=\"text-align: right\">12 m</td>", html);
+            Assert.Contains("<td style=\"text-align: right\">" + 2.5m.ToString(System.Globalization.CultureInfo.CurrentCulture) + "</td>", html);
+            Assert.Contains("<td style=\"text-align: left\">On</td>", html);
         }
 
         [Fact]

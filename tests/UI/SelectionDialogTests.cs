@@ -110,19 +110,35 @@ namespace Dravidor.Cooperative.Tests
             Assert.Equal(data.A, again.Selected.Id);
         }
 
+        /// <summary>The main window with the project as its current one, and its Select menu.</summary>
+        static (FormMain Main, ToolStripMenuItem Select) MainOf(Guid projectId)
+        {
+            FormMain main = new FormMain();
+            var bound = main.BindProjectAsync(CoProjectInfo.GetCoProjectInfoAsync(projectId).Result);
+            WaitFor(() => bound.IsCompleted);
+            return (main, (ToolStripMenuItem)main.MainMenuStrip.Items[2]);
+        }
+
         [Fact]
         public void ProjectObjectMultiSelectChecksAFoldersChildren()
         {
             var data = NewProjectObjects();
-            FormProjectGenericObjectSelect form = Show(new FormProjectGenericObjectSelect(data.Project, true));
-            TreeView tree = Find<TreeView>(form, "tree");
-            Assert.True(tree.CheckBoxes);
+            var (main, select) = MainOf(data.Project);
+            string[] checkedWithFolder = null;
+            AnswerDialog<FormProjectGenericObjectSelect>(form =>
+            {
+                TreeView tree = Find<TreeView>(form, "tree");
+                tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "F").Checked = true;
+                checkedWithFolder = form.MultiSelected.Select(i => i.Name).ToArray();
+                tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "F").Checked = false;
+                tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "C").Checked = true;
+                Ok(form);
+            });
+            select.DropDownItems[2].PerformClick();
 
-            tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "F").Checked = true;
-            Assert.Equal(new[] { "A", "B", "F" }, form.MultiSelected.Select(i => i.Name));
-            tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "F").Checked = false;
-            tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "C").Checked = true;
-            Assert.Equal(new[] { data.C }, form.MultiSelected.Select(i => i.Id));
+            Assert.Equal(new[] { "A", "B", "F" }, checkedWithFolder);
+            Assert.Equal("Objects: C", main.Controls.OfType<StatusStrip>().Single().Items[0].Text);
+            main.Dispose();
         }
 
         [Fact]
@@ -164,9 +180,23 @@ namespace Dravidor.Cooperative.Tests
         public void SelectJobIdReturnsThePreselectedJobOrEmptyOnCancel()
         {
             var project = NewProject(2);
-            FormProjectAndJobSelect form = Show(new FormProjectAndJobSelect(project.Project, project.Jobs[1]));
-            Assert.Equal(project.Project, form.ProjectInfo.Id);
-            Assert.Equal(project.Jobs[1], form.JobInfo.Id);
+            // The main window preselects its project and the job picked last.
+            var (main, select) = MainOf(project.Project);
+            AnswerDialog<FormProjectAndJobSelect>(f =>
+            {
+                Find<Grid>(f, "gridJobs").CurrentCell = Find<Grid>(f, "gridJobs").Rows[1].Cells[0];
+                Ok(f);
+            });
+            select.DropDownItems[1].PerformClick();
+            (Guid Project, Guid Job) preselected = default;
+            AnswerDialog<FormProjectAndJobSelect>(f =>
+            {
+                preselected = (f.ProjectInfo.Id, f.JobInfo.Id);
+                Ok(f);
+            });
+            select.DropDownItems[1].PerformClick();
+            main.Dispose();
+            Assert.Equal((project.Project, project.Jobs[1]), preselected);
 
             AnswerDialog<FormProjectAndJobSelect>(f =>
             {

@@ -92,16 +92,41 @@ namespace Dravidor.Cooperative.Tests
         }
 
         [Fact]
-        public void CancellingTheUpdateEndsTheStartAndLeavesTheDatabaseEmpty()
+        public void AConnectionThatDoesNotOpenIsShownAndAskedForAgainAndCancelEndsTheStart()
+        {
+            TestDatabase.Use("Host=localhost;Database=nosuchdb;Username=cooperative;Password=cooperative");
+            bool asked = false;
+            AnswerDialog<Dravidor.SqlClient.WindowsForms.FormConnectionStringSelect>(form =>
+            {
+                asked = true;
+                Find<Button>(form, "btnCancel").PerformClick();
+            });
+
+            Assert.False(Program.SetUp());
+
+            Assert.True(asked);
+            Assert.Contains("nosuchdb", Errors);
+        }
+
+        /// <summary>File › Connection… brings the new database up as the start does; Cancel ends the program.</summary>
+        [Fact]
+        public void ConnectingToADatabaseBehindTheScriptsOffersTheUpdateAndCancelEndsTheProgram()
         {
             string name = TestDatabase.CreateDatabase();
             try
             {
-                TestDatabase.Use(TestDatabase.GetConnectionString(name));
-                AnswerDialog<FormDatabaseUpdater>(form => Find<Button>(form, "btnCancel").PerformClick());
+                AnswerDialog<FormProjectSelect>(form => Click(form, "Cancel"));
+                FormMain main = Show(new FormMain());
+                AnswerDialog<Dravidor.SqlClient.WindowsForms.FormConnectionStringSelect>(form =>
+                {
+                    Find<TextBox>(form, "txtConnectionString").Text = TestDatabase.GetConnectionString(name);
+                    Find<Button>(form, "btnOK").PerformClick();
+                    AnswerDialog<FormDatabaseUpdater>(updater => Find<Button>(updater, "btnCancel").PerformClick());
+                });
 
-                Assert.False(Program.SetUp());
+                ((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems[0].PerformClick();
 
+                Assert.True(main.IsDisposed);
                 Assert.Equal(new Version(0, 0, 0, 0), new DatabaseUpdater().DatabaseVersion);
             }
             finally

@@ -135,9 +135,12 @@ namespace Dravidor.Cooperative.Tests
         [Fact]
         public void UnitTypesEditDeletesOnlyWhereCanEditAndRequiresAName()
         {
-            Guid ownId = Guid.NewGuid();
+            // Three own units in sort order; the last is in use, so only its symbol can change.
             string own = TestDatabase.Unique("own unit");
-            Database.Execute("insert into unit_type (id, name) values (@id, @name)", "@id", ownId, "@name", own);
+            Guid[] ownIds = { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() };
+            for (int i = 0; i < ownIds.Length; i++)
+                Database.Execute("insert into unit_type (id, name) values (@id, @name)", "@id", ownIds[i], "@name", own + i);
+            Database.InsertPropertyType(TestDatabase.Unique("Length"), 12, ownIds[2]);
 
             FormUnitTypesEdit form = ShowLoaded(new FormUnitTypesEdit());
             Grid grid = Find<Grid>(form, "grid");
@@ -154,12 +157,20 @@ namespace Dravidor.Cooperative.Tests
 
             Select(grid, r => Named(r, ""));
             delete.PerformClick();
-            Select(grid, r => Named(r, own));
-            Assert.True(delete.Enabled);
+            // A second Delete acts on the row that the first one brought up.
+            Select(grid, r => Named(r, own + 0));
             delete.PerformClick();
+            Pump(50);
+            Assert.True(Named(grid.CurrentRow, own + 1));
+            delete.PerformClick();
+            Pump(50);
+            Select(grid, r => Named(r, own + 2));
+            Assert.False(delete.Enabled);
+            Find<TextBox>(form, "txtSymbol").Text = "u2";
             Button(form, "OK").PerformClick();
             WaitFor(() => !form.Visible);
-            Assert.Equal(0L, Scalar("select count(*) from unit_type where id = @id", "@id", ownId));
+            Assert.Equal(0L, Scalar("select count(*) from unit_type where id in (@id0, @id1)", "@id0", ownIds[0], "@id1", ownIds[1]));
+            Assert.Equal("u2", Scalar("select symbol from unit_type where id = @id", "@id", ownIds[2]));
             Assert.Equal(1L, Scalar("select count(*) from unit_type where id = @id", "@id", MetreId));
         }
     }

@@ -59,7 +59,13 @@ namespace Dravidor.Windows.Csla
         private void Delete()
         {
             if (bindObject.Current != null)
+            {
+                int position = bindObject.Position;
                 bindObject.RemoveCurrent();
+                // Mono's grid moves the position one row past the row that takes the removed one's
+                // place; that row is the one it shows as current.
+                bindObject.Position = System.Math.Min(position, bindObject.Count - 1);
+            }
         }
 
         /// <summary>The Delete button is enabled by that bool property of the current item.</summary>

@@ -330,6 +330,21 @@ namespace Dravidor.Windows
             }
         }
 
+        /// <summary>
+        /// Mono raises a row's selection change before SelectedRows holds it, and with the row's whole
+        /// state as StateChanged: the change is raised as Selected once SelectedRows holds it.
+        /// </summary>
+        protected override void OnRowStateChanged(int rowIndex, DataGridViewRowStateChangedEventArgs e)
+        {
+            if (!IsHandleCreated || e.Row.Index < 0 || SelectedRows.Contains(e.Row) == e.Row.Selected)
+            {
+                base.OnRowStateChanged(rowIndex, e);
+                return;
+            }
+            var selectionChanged = new DataGridViewRowStateChangedEventArgs(e.Row, DataGridViewElementStates.Selected);
+            BeginInvoke((Action)(() => base.OnRowStateChanged(rowIndex, selectionChanged)));
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
