@@ -37,9 +37,6 @@ namespace Csla
         public bool IsChild => m_isChild;
         public bool IsDirty => DeletedList.Count > 0 || this.Any(c => c.IsDirty);
         public bool IsValid => this.All(c => c.IsValid);
-        public bool IsNew => false;
-        public bool IsDeleted => false;
-        public bool IsSavable => IsDirty && IsValid;
         public int EditLevel => m_undo.Count;
 
         protected void MarkAsChild() { m_isChild = true; }

@@ -17,7 +17,6 @@ namespace Csla
 
         public string Name { get; }
         public string FriendlyName { get; }
-        public Type Type => typeof(T);
         public T DefaultValue { get; }
         object IPropertyInfo.DefaultValue => DefaultValue;
 

@@ -12,7 +12,6 @@ namespace Dravidor.Cooperative.Tests.Business
     {
         static readonly string Root = Path.Combine(Path.GetTempPath(), "editors");
         static readonly string ProjectFolder = Path.Combine(Root, "project");
-        static readonly string JobFolder = Path.Combine(ProjectFolder, "job");
         readonly TestDatabase m_database;
 
         public FolderEditorTests(TestDatabase database)
@@ -58,31 +57,6 @@ namespace Dravidor.Cooperative.Tests.Business
             Assert.False(editor.IsValid);
             editor.FolderType = FolderTypeAPSJF.Absolute;
             Assert.False(editor.IsValid);
-        }
-
-        [Fact]
-        public void ScanPicksTheDeepestBaseThatHoldsThePath()
-        {
-            string siteName = InsertSiteFolder(Path.Combine(Root, "site"));
-            FileNameEditor editor = FileNameEditor.NewFileNameEditor(ProjectFolder, JobFolder, null);
-            editor.FolderType = FolderTypeAPSJF.JobRelative;
-            Assert.Equal(("", JobFolder), (editor.GetFilePathAPF(), editor.GetFolderPath()));
-
-            editor.SetFileNameAndTryScanForRelativeFolder(Path.Combine(JobFolder, "x", "a.txt"));
-            Assert.Equal((FolderTypeAPSJF.JobRelative, Path.Combine("x", "a.txt")), (editor.FolderType, editor.FileName));
-            Assert.Equal(Path.Combine(JobFolder, "x", "a.txt"), editor.GetFilePathAPF());
-            Assert.Equal(Path.Combine(JobFolder, "x"), editor.GetFolderPath());
-
-            editor.SetFileNameAndTryScanForRelativeFolder(Path.Combine(ProjectFolder, "b.txt"));
-            Assert.Equal((FolderTypeAPSJF.ProjectRelative, "b.txt"), (editor.FolderType, editor.FileName));
-
-            editor.SetFileNameAndTryScanForRelativeFolder(Path.Combine(Root, "site", "c.txt"));
-            Assert.Equal((FolderTypeAPSJF.SiteFolderRelative, siteName, "c.txt"), (editor.FolderType, editor.SiteFolderName, editor.FileName));
-
-            string elsewhere = Path.Combine(Root, "projectX", "d.txt");
-            editor.SetFileNameAndTryScanForRelativeFolder(elsewhere);
-            Assert.Equal((FolderTypeAPSJF.Absolute, elsewhere), (editor.FolderType, editor.FileName));
-            Assert.True(editor.IsValid);
         }
     }
 }

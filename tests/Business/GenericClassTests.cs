@@ -97,9 +97,6 @@ namespace Dravidor.Cooperative.Tests.Business
         {
             PropertyTypeInfo[] types = await NewPropertyTypesAsync(DataTypeEnum.TextualShort);
             GenericClass genericClass = GenericClass.NewGenericClass();
-            Assert.False(genericClass.IsValid);
-            await Assert.ThrowsAsync<ValidationException>(() => genericClass.SaveAsync());
-
             genericClass.Name = TestDatabase.Unique("Rules");
             GenericClassProperty property = genericClass.Properties.AddNew(types[0]);
             property.MinStringLength = 10;

@@ -129,10 +129,14 @@ namespace Dravidor.Cooperative.Tests
             Find<Button>(list, "btnCreateNewCopyAndSave").PerformClick();
             WaitFor(() => tree.SelectedNode?.Text != "B1" && !list.IsLoading);
             string copy = tree.SelectedNode.Text;
+            Assert.Equal("B1 (copy)", copy);
             Assert.Equal(m_structure, ParentOf(copy));
             Assert.Equal(2L, Database.Execute("select count(*) from generic_object_value v join generic_object o on o.id = v.generic_object_id where o.name = @n and o.project_id = @p", "@n", copy, "@p", m_projectId));
+            // A second copy takes the next free name.
+            tree.SelectedNode = Node(list, "B1");
+            Find<Button>(list, "btnCreateNewCopyAndSave").PerformClick();
+            WaitFor(() => tree.SelectedNode?.Text == "B1 (copy) (2)" && !list.IsLoading);
 
-            // A node dropped onto a folder moves there; dropped onto its own descendant it stays.
             // A node dropped onto a folder moves there, onto the root to the top; onto its own
             // descendant it stays.
             Guid drawings = (Guid)Database.Execute("select id from generic_object where name = 'Drawings' and project_id = @p", "@p", m_projectId);
@@ -153,9 +157,9 @@ namespace Dravidor.Cooperative.Tests
             Assert.True(Exists("Drawings"));
             AnswerDialog<Form>(f => f.DialogResult = DialogResult.Yes);
             Call(list, "DeleteTreeNode", list, EventArgs.Empty);
-            WaitFor(() => !Exists("B1") && !list.IsLoading && list.GenericObjectList.Count == 3);
+            WaitFor(() => !Exists("B1") && !list.IsLoading && list.GenericObjectList.Count == 4);
             Assert.False(Exists("Drawings"));
-            Assert.Equal(new[] { "C1", copy, "Structure" }.OrderBy(n => n), Rows(list));
+            Assert.Equal(new[] { "C1", copy, "B1 (copy) (2)", "Structure" }.OrderBy(n => n), Rows(list));
 
             // Delete on the grid deletes its selected rows.
             Grid grid = Find<Grid>(list, "grid");
@@ -163,7 +167,7 @@ namespace Dravidor.Cooperative.Tests
             grid.Rows.Cast<DataGridViewRow>().Single(r => ((GenericObjectInfo)r.DataBoundItem).Name == "C1").Selected = true;
             AnswerDialog<Form>(f => f.DialogResult = DialogResult.Yes);
             Find<Button>(list, "btnDelete").PerformClick();
-            WaitFor(() => list.GenericObjectList.Count == 2);
+            WaitFor(() => list.GenericObjectList.Count == 3);
             Assert.False(Exists("C1"));
         }
 
@@ -258,6 +262,8 @@ namespace Dravidor.Cooperative.Tests
             WaitFor(() => list.GenericObjectList.GetItem(m_b1).GenericClassId == m_girder);
 
             Assert.Equal(m_girder, Database.Execute("select generic_class_id from generic_object where id = @id", "@id", m_b1));
+            // The values of the old class's properties are gone: one each for Span and Colour.
+            Assert.Equal(2L, Database.Execute("select count(*) from generic_object_value where generic_object_id = @id", "@id", m_b1));
             Assert.Equal(4.5m, Database.Execute("select v.decimal_value from generic_object_value v join generic_class_property p on p.id = v.generic_class_property_id where v.generic_object_id = @id and p.property_type_id = @s", "@id", m_b1, "@s", m_span));
             Assert.Equal("red", Database.Execute("select v.string_value from generic_object_value v join generic_class_property p on p.id = v.generic_class_property_id where v.generic_object_id = @id and p.property_type_id = @c", "@id", m_b1, "@c", m_colour));
             Assert.Empty(Errors);

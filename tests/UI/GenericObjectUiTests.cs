@@ -222,16 +222,25 @@ namespace Dravidor.Cooperative.Tests
         [Fact]
         public void ObjectEditorBlocksABrokenRuleAndCancelKeepsTheSavedValues()
         {
+            AddProperty("Title", DataTypeEnum.TextualShort);
             AddProperty("Count", DataTypeEnum.Integer, maxInteger: 100);
+            AddProperty("Length", DataTypeEnum.Decimal);
+            Database.Execute("update generic_class_property set max_string_length = 5 where id = @t; update generic_class_property set max_decimal_value = 2.5 where id = @l",
+                "@t", m_properties["Title"], "@l", m_properties["Length"]);
             m_projectId = NewProject();
             Guid objectId = NewObject(m_projectId, "Press");
             SetValue(objectId, "Count", "integer_value", 3L);
 
             FormGenericObjectEdit form = ShowEditor(objectId);
+            Inner<TextBox>(Editor(form, "Title")).Text = "too long";
             Inner<TextBox>(Editor(form, "Count")).Text = "500";
+            Inner<TextBox>(Editor(form, "Length")).Text = "2.6";
             Button(form, "OK").PerformClick();
             WaitFor(() => Errors.Length > 0);
             Assert.True(form.Visible);
+            Assert.Contains("can not be longer than 5 characters", Errors);
+            Assert.Contains("can not be greater than 100", Errors);
+            Assert.Contains("can not be greater than 2.5", Errors);
 
             Button(form, "Cancel").PerformClick();
             WaitFor(() => !form.Visible);
@@ -278,6 +287,7 @@ namespace Dravidor.Cooperative.Tests
             AddProperty("Title", DataTypeEnum.TextualShort);
             AddProperty("Code", DataTypeEnum.TextualFixed);
             AddProperty("Old", DataTypeEnum.TextualShort, isDeprecated: true);
+            AddProperty("Count", DataTypeEnum.Integer);
             m_projectId = NewProject();
         }
 
@@ -290,6 +300,8 @@ namespace Dravidor.Cooperative.Tests
             FormGenericObjectsEdit form = ShowGridEditor();
             Grid grid = Find<Grid>(form, "grid");
             Assert.Equal(3, grid.Rows.Count);
+            // An integer is edited below the grid only.
+            Assert.DoesNotContain(grid.Columns.Cast<DataGridViewColumn>(), col => col.HeaderText == "Count" + m_suffix);
             DataGridViewColumn old = grid.Columns.Cast<DataGridViewColumn>().Single(col => col.HeaderText == "Old" + m_suffix);
             Assert.False(old.Visible);
             Find<CheckBox>(form, "chkShowDeprecatedProperties").Checked = true;

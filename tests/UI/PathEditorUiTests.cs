@@ -77,6 +77,10 @@ namespace Dravidor.Cooperative.Tests
             Assert.Equal("inner", Find<TextBox>(ctl, "txtRelativeFolder").Text);
             Assert.True(cboSiteFolderName.Visible);
             WaitFor(() => m_siteName.Equals(cboSiteFolderName.SelectedValue));
+            // A folder that no base holds stays absolute.
+            string elsewhere = Path.Combine(Path.GetDirectoryName(m_projectFolder), "elsewhere");
+            editor.SetFolderAndTryScanForRelativeFolder(elsewhere);
+            Assert.Equal((FolderTypeAPSJF.Absolute, elsewhere), (editor.FolderType, editor.Folder));
             Assert.Empty(Errors);
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Dravidor.Cooperative.Business;
 using Dravidor.Cooperative.WindowsUI;
@@ -153,6 +154,9 @@ namespace Dravidor.Cooperative.Tests
             grid.ClearSelection();
             moveUp.PerformClick();
             Assert.Equal(new[] { "Name", "Class", "Folder path" }, Names(grid).Take(3));
+            grid.CurrentCell = Row(grid, "Name").Cells["colName"];
+            Find<Button>(form, "btnMoveDown").PerformClick();
+            Assert.Equal(new[] { "Class", "Name", "Folder path" }, Names(grid).Take(3));
 
             DataGridViewCell nameVisible = Row(grid, "Name").Cells["colIsVisible"];
             grid.CurrentCell = nameVisible;
@@ -234,8 +238,9 @@ namespace Dravidor.Cooperative.Tests
             Guid projectId = Database.InsertProject("R-1", "Reports"), classId = Guid.NewGuid();
             Database.Execute("INSERT INTO generic_class (id, name) VALUES (@id, @name)", "@id", classId, "@name", TestDatabase.Unique("Beam"));
             // An integer with a unit, a decimal and an on/off value, stored as the object editor stores them.
-            Guid[] typeIds = { Database.InsertPropertyType(TestDatabase.Unique("Count"), 11, new Guid("c0000000-0000-4000-8000-000000000001")),
-                Database.InsertPropertyType(TestDatabase.Unique("Weight"), 12), Database.InsertPropertyType(TestDatabase.Unique("Painted"), 8) };
+            string[] types = { TestDatabase.Unique("Count"), TestDatabase.Unique("Weight"), TestDatabase.Unique("Painted") };
+            Guid[] typeIds = { Database.InsertPropertyType(types[0], 11, new Guid("c0000000-0000-4000-8000-000000000001")),
+                Database.InsertPropertyType(types[1], 12), Database.InsertPropertyType(types[2], 8) };
             for (int i = 0; i < typeIds.Length; i++)
                 Database.Execute("INSERT INTO generic_class_property (id, generic_class_id, property_type_id, sort_order) VALUES (@id, @classId, @typeId, @i)",
                     "@id", Guid.NewGuid(), "@classId", classId, "@typeId", typeIds[i], "@i", i);
@@ -246,8 +251,14 @@ namespace Dravidor.Cooperative.Tests
             beam.GenericObject.Properties[2].BoolValue = true;
             var saved = beam.SaveAsync();
             WaitFor(() => saved.IsCompleted);
+            Database.InsertObject(Database.InsertProject("R-2", "Elsewhere"), null, classId, "Not in the report");
             string name = TestDatabase.Unique("Areas");
-            InsertTemplate(name, "North" + Environment.NewLine + "South");
+            Guid templateId = InsertTemplate(name, "North" + Environment.NewLine + "South");
+            // The stored fields show in their order; the type's other fields (Class) stay hidden.
+            string[] fields = { types[0], "Name", "Folder path", types[1], types[2] };
+            for (int i = 0; i < fields.Length; i++)
+                Database.Execute("INSERT INTO report_template_field (report_template_id, name, header, is_visible, sort_order) VALUES (@id, @name, @header, true, @i)",
+                    "@id", templateId, "@name", fields[i], "@header", i == 1 ? "Object" : "", "@i", i);
             string pattern = "R-1 Reports - " + name + " - *.html";
 
             using (var main = new FormMain())
@@ -275,12 +286,10 @@ namespace Dravidor.Cooperative.Tests
             string file = Directory.GetFiles(Path.GetTempPath(), pattern).Single();
             string html = File.ReadAllText(file);
             File.Delete(file);
+            string[] Cells(string tag) => Regex.Matches(html, "<" + tag + " [^>]*>(.*?)</" + tag + ">").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
             Assert.Contains("<h2>South</h2>", html);
-            Assert.Contains("<td style=\"text-align: left\">B-101</td><td style=\"text-align: left\">", html);
-            Assert.Contains("<td style=\"text-align: left\">Level 1</td>", html);
-            Assert.Contains("<td style=\"text-align: right\">12 m</td>", html);
-            Assert.Contains("<td style=\"text-align: right\">" + 2.5m.ToString(System.Globalization.CultureInfo.CurrentCulture) + "</td>", html);
-            Assert.Contains("<td style=\"text-align: left\">On</td>", html);
+            Assert.Equal(new[] { types[0], "Object", "Folder path", types[1], types[2] }, Cells("th"));
+            Assert.Equal(new[] { "12 m", "B-101", "Level 1", 2.5m.ToString(System.Globalization.CultureInfo.CurrentCulture), "On" }, Cells("td"));
         }
 
         [Fact]

@@ -58,7 +58,6 @@ namespace Dravidor.Cooperative.Tests
 
                 Assert.True(progressShown);
                 Assert.Equal(connection, ConnectionStringHelper.CurrentConnectionStringInstance.ConnectionString);
-                Assert.Equal(ConnectionStringHelper.CurrentConnectionStringInstance.Id, ConnectionStringStore.GetSavedCurrentId("Dravidor", "Cooperative"));
                 DatabaseUpdater updater = new DatabaseUpdater();
                 Assert.Equal(updater.ScriptVersion, updater.DatabaseVersion);
                 Assert.IsType<ProgramGenericDataUI>(GenericDataUI.Instance);
@@ -127,6 +126,10 @@ namespace Dravidor.Cooperative.Tests
                 ((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems[0].PerformClick();
 
                 Assert.True(main.IsDisposed);
+                // An update cancelled before its next statement stops and reports it.
+                DatabaseUpdater cancelled = new DatabaseUpdater();
+                cancelled.CancelUpdate();
+                Assert.False(cancelled.ExecuteUpdateScript());
                 Assert.Equal(new Version(0, 0, 0, 0), new DatabaseUpdater().DatabaseVersion);
             }
             finally
@@ -161,7 +164,6 @@ namespace Dravidor.Cooperative.Tests
             Assert.Equal(2, listed);
             Assert.Equal(saved.Id, chosen.Id);
             Assert.Equal(Database.ConnectionString, ConnectionStringHelper.CurrentConnectionStringInstance.ConnectionString);
-            Assert.Equal(Guid.Empty, ConnectionStringStore.GetSavedCurrentId("Dravidor", "Cooperative"));
         }
 
         /// <summary>

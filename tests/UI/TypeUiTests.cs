@@ -55,6 +55,11 @@ namespace Dravidor.Cooperative.Tests
             Find<ComboBox>(form, "cboDataType").SelectedValue = DataTypeEnum.CategoricalDataType;
             Assert.True(categorical.Enabled);
             categorical.SelectedValue = categoricalId;
+            // Another data type drops the categorical type.
+            Find<ComboBox>(form, "cboDataType").SelectedValue = DataTypeEnum.Integer;
+            Find<ComboBox>(form, "cboDataType").SelectedValue = DataTypeEnum.CategoricalDataType;
+            Assert.Equal(Guid.Empty, categorical.SelectedValue);
+            categorical.SelectedValue = categoricalId;
             Find<ComboBox>(form, "cboUnitType").SelectedValue = MetreId;
             Button(form, "OK").PerformClick();
             WaitFor(() => !form.Visible);
@@ -135,9 +140,9 @@ namespace Dravidor.Cooperative.Tests
         [Fact]
         public void UnitTypesEditDeletesOnlyWhereCanEditAndRequiresAName()
         {
-            // Three own units in sort order; the last is in use, so only its symbol can change.
+            // Own units in sort order; the third is in use, so only its symbol can change.
             string own = TestDatabase.Unique("own unit");
-            Guid[] ownIds = { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() };
+            Guid[] ownIds = { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() };
             for (int i = 0; i < ownIds.Length; i++)
                 Database.Execute("insert into unit_type (id, name) values (@id, @name)", "@id", ownIds[i], "@name", own + i);
             Database.InsertPropertyType(TestDatabase.Unique("Length"), 12, ownIds[2]);
@@ -148,6 +153,15 @@ namespace Dravidor.Cooperative.Tests
             Select(grid, r => Named(r, "metre"));
             Assert.False(delete.Enabled);
             Assert.False(Find<TxtTextBox>(form, "txtName").Editable);
+
+            // The database refuses a new name for a unit that came into use after loading.
+            Database.InsertPropertyType(TestDatabase.Unique("Depth"), 12, ownIds[3]);
+            Select(grid, r => Named(r, own + 3));
+            Find<TextBox>(form, "txtName").Text = own + "renamed";
+            Button(form, "OK").PerformClick();
+            WaitFor(() => Errors.Contains("can not be renamed"));
+            Select(grid, r => Named(r, own + "renamed"));
+            Find<TextBox>(form, "txtName").Text = own + 3;
 
             Button(form, "New").PerformClick();
             Pump(50);

@@ -74,9 +74,8 @@ namespace Csla.Core
         public virtual bool IsDirty => m_isDirty || Children.OfType<ITrackStatus>().Any(c => c.IsDirty);
         public bool IsDeleted => m_isDeleted;
         public bool IsChild => m_isChild;
-        public bool IsSelfValid => BusinessRules.BrokenRules.ErrorCount == 0;
+        public bool IsSelfValid => BusinessRules.BrokenRules.Count == 0;
         public virtual bool IsValid => IsSelfValid && Children.OfType<ITrackStatus>().All(c => c.IsValid);
-        public virtual bool IsSavable => IsDirty && IsValid;
         public int EditLevel => m_undo.Count;
 
         protected void MarkOld() { m_isNew = false; m_isDirty = false; }
@@ -116,7 +115,7 @@ namespace Csla.Core
             get
             {
                 return string.Join(Environment.NewLine, BrokenRulesCollection
-                    .Where(r => r.Property == columnName && r.Severity == RuleSeverity.Error).Select(r => r.Description));
+                    .Where(r => r.Property == columnName).Select(r => r.Description));
             }
         }
         #endregion
@@ -231,7 +230,7 @@ namespace Csla.Core
 
         string AllBrokenRules()
         {
-            IEnumerable<string> own = BrokenRulesCollection.Where(r => r.Severity == RuleSeverity.Error).Select(r => r.Description);
+            IEnumerable<string> own = BrokenRulesCollection.Select(r => r.Description);
             IEnumerable<string> children = Children.SelectMany(c => c is BusinessBase b ? new[] { b.AllBrokenRules() }
                 : c is System.Collections.IEnumerable list ? list.OfType<BusinessBase>().Select(i => i.AllBrokenRules()) : new string[0]);
             return string.Join(Environment.NewLine, own.Concat(children).Where(s => s.Length > 0));

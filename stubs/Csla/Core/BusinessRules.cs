@@ -11,7 +11,6 @@ namespace Csla.Core
         {
             public IPropertyInfo Property;
             public Func<string> Check;
-            public RuleSeverity Severity;
         }
 
         readonly List<Rule> m_rules = new List<Rule>();
@@ -25,9 +24,9 @@ namespace Csla.Core
         public BrokenRulesCollection BrokenRules { get; } = new BrokenRulesCollection();
 
         /// <summary>The rule returns null while the value is fine, else the message to show.</summary>
-        public void AddRule(IPropertyInfo property, Func<string> rule, RuleSeverity severity = RuleSeverity.Error)
+        public void AddRule(IPropertyInfo property, Func<string> rule)
         {
-            m_rules.Add(new Rule { Property = property, Check = rule, Severity = severity });
+            m_rules.Add(new Rule { Property = property, Check = rule });
         }
 
         public void AddRequired(IPropertyInfo property)
@@ -53,7 +52,7 @@ namespace Csla.Core
             {
                 string message = rule.Check();
                 if (message != null)
-                    BrokenRules.Add(new BrokenRule { Property = rule.Property.Name, Description = message, Severity = rule.Severity });
+                    BrokenRules.Add(new BrokenRule { Property = rule.Property.Name, Description = message });
             }
         }
     }

@@ -1,15 +1,13 @@
 // Stand-in for CSLA .NET (not the real library): the interfaces that the program's callers use.
-using System;
 using System.Threading.Tasks;
 
 namespace Csla.Core
 {
-    /// <summary>A registered property: its name, the text shown for it and its type.</summary>
+    /// <summary>A registered property: its name and the text shown for it.</summary>
     public interface IPropertyInfo
     {
         string Name { get; }
         string FriendlyName { get; }
-        Type Type { get; }
         object DefaultValue { get; }
     }
 
@@ -32,19 +30,14 @@ namespace Csla.Core
     {
         bool IsDirty { get; }
         bool IsValid { get; }
-        bool IsNew { get; }
-        bool IsDeleted { get; }
-        bool IsSavable { get; }
     }
 
     public interface IEditableBusinessObject : ISupportUndo, ISavable, ITrackStatus
     {
-        int EditLevel { get; }
     }
 
     public interface IEditableCollection : ISupportUndo, ISavable, ITrackStatus
     {
-        int EditLevel { get; }
     }
 
     /// <summary>What a parent calls on its children to take, restore or drop an undo snapshot.</summary>

@@ -5,29 +5,19 @@ using System.Linq;
 
 namespace Csla.Validation
 {
-    public enum RuleSeverity
-    {
-        Error,
-        Warning,
-        Information
-    }
-
     public class BrokenRule
     {
         public string Property { get; internal set; }
         public string Description { get; internal set; }
-        public RuleSeverity Severity { get; internal set; }
 
         public override string ToString() => Description;
     }
 
     public class BrokenRulesCollection : List<BrokenRule>
     {
-        public int ErrorCount => this.Count(r => r.Severity == RuleSeverity.Error);
-
         public override string ToString()
         {
-            return string.Join(Environment.NewLine, this.Where(r => r.Severity == RuleSeverity.Error).Select(r => r.Description));
+            return string.Join(Environment.NewLine, this.Select(r => r.Description));
         }
     }
 

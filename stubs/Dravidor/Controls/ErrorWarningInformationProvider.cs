@@ -10,11 +10,6 @@ namespace Dravidor.Windows.Csla
     {
         private BindingSource m_bindingSource;
 
-        public ErrorWarningInformationProvider()
-        {
-            BlinkStyle = ErrorBlinkStyle.NeverBlink;
-        }
-
         public ErrorWarningInformationProvider(IContainer container)
             : base(container)
         {

@@ -10,18 +10,13 @@ namespace System.Windows.Forms
     {
         private bool m_editable = true;
 
-        public event EventHandler EditableChanged;
-
         public bool Editable
         {
             get { return m_editable; }
             set
             {
-                bool changed = m_editable != value;
                 m_editable = value;
                 ReadOnly = !value;
-                if (changed)
-                    EditableChanged?.Invoke(this, EventArgs.Empty);
             }
         }
     }

@@ -2,16 +2,14 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 
 namespace Dravidor.Windows.Base
 {
     /// <summary>
-    /// The base window: sets its icon and the product suffix of its caption on load, opens the
-    /// help topic of <see cref="HelpKeyword"/> on F1, and previews keys (KeyPreview) so that
-    /// forms can react to Enter and Escape.
+    /// The base window: sets its icon and the product suffix of its caption on load, and previews
+    /// keys (KeyPreview) so that forms can react to Enter and Escape.
     /// </summary>
     public class FormBase : Form
     {
@@ -26,7 +24,7 @@ namespace Dravidor.Windows.Base
         /// <summary>True in the designer, also inside constructors.</summary>
         protected bool IsDesignMode => LicenseManager.UsageMode == LicenseUsageMode.Designtime || DesignMode;
 
-        /// <summary>The help topic opened by F1 (Help/&lt;keyword&gt;.html beside the program).</summary>
+        /// <summary>The window's help topic (no help ships with the program).</summary>
         public virtual string HelpKeyword => string.Empty;
 
         /// <summary>True appends " - &lt;product&gt;" to the caption.</summary>
@@ -83,16 +81,6 @@ namespace Dravidor.Windows.Base
             base.OnLoad(e);
             if (!IsDesignMode)
                 BindingSourceExtensions.RaiseCurrentItemChangedOnItemChange(this);
-        }
-
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-        {
-            if (keyData == Keys.F1 && !string.IsNullOrEmpty(HelpKeyword))
-            {
-                ProcessHelper.TryOpen(Path.Combine(Application.StartupPath, "Help", HelpKeyword + ".html"));
-                return true;
-            }
-            return base.ProcessCmdKey(ref msg, keyData);
         }
     }
 }

@@ -5,43 +5,28 @@ namespace Dravidor.Windows
 {
     public class ObjectSavedEventArgs : EventArgs
     {
-        public ObjectSavedEventArgs(object sender, object saved)
+        public ObjectSavedEventArgs(object saved)
         {
-            Sender = sender;
             Saved = saved;
         }
 
-        public object Sender { get; }
         public object Saved { get; }
     }
 
-    public class ObjectDeletedEventArgs : EventArgs
-    {
-        public ObjectDeletedEventArgs(object sender, Type type, Guid id)
-        {
-            Sender = sender;
-            Type = type;
-            Id = id;
-        }
-
-        public object Sender { get; }
-        public Type Type { get; }
-        public Guid Id { get; }
-    }
-
-    /// <summary>Broadcasts saved and deleted business objects to every open view (raised on the caller's thread).</summary>
+    /// <summary>Broadcasts saved business objects to every open view (raised on the caller's thread).</summary>
     public class ObjectEventHelper
     {
         public static ObjectEventHelper Instance { get; } = new ObjectEventHelper();
 
         public event EventHandler<ObjectSavedEventArgs> ObjectSaved;
-        public event EventHandler<ObjectDeletedEventArgs> ObjectDeleted;
 
         /// <summary>saved is the object (or collection) that the save returned.</summary>
         public void OnObjectSaved(object sender, object saved)
-            => ObjectSaved?.Invoke(sender, new ObjectSavedEventArgs(sender, saved));
+            => ObjectSaved?.Invoke(sender, new ObjectSavedEventArgs(saved));
 
+        /// <summary>No view listens for deletions; each list reloads or removes its own rows.</summary>
         public void OnObjectDeleted(object sender, Type type, Guid id)
-            => ObjectDeleted?.Invoke(sender, new ObjectDeletedEventArgs(sender, type, id));
+        {
+        }
     }
 }
