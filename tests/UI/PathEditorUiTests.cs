@@ -104,20 +104,24 @@ namespace Dravidor.Cooperative.Tests
         public void FileNameSavesAndOpensThroughItsFilteredDialog()
         {
             CoProjectInfo project = InsertProject();
-            CtlFileNameEditor ctl = ControlForms.ShowFileNameEditor(null, project, CtlFileNameEditor.FileBrowserType.Save).Controls.OfType<CtlFileNameEditor>().Single();
-            Pump();
-            var editor = (FileNameEditor)ctl.bindObject.DataSource;
-            Find<ComboBox>(ctl, "cboFolderType").SelectedValue = FolderTypeAPSJF.ProjectRelative;
+            CtlFileNameEditor ctl = null;
+            FileNameEditor editor = null;
+            void Open(CtlFileNameEditor.FileBrowserType type)
+            {
+                ctl = ControlForms.ShowFileNameEditor(null, project, type).Controls.OfType<CtlFileNameEditor>().Single();
+                Pump();
+                editor = (FileNameEditor)ctl.bindObject.DataSource;
+                Find<ComboBox>(ctl, "cboFolderType").SelectedValue = FolderTypeAPSJF.ProjectRelative;
+            }
+
+            Open(CtlFileNameEditor.FileBrowserType.Save);
 
             Assert.Equal(ControlForms.FileNameFilter, Assert.IsType<SaveFileDialog>(ctl.FileDialog).Filter);
             AnswerFileDialog("Save", "list");
             Find<Button>(ctl, "btnBrowse").PerformClick();
             Assert.Equal(Path.Combine(m_projectFolder, "list.html"), editor.GetFilePathAPF());
 
-            ctl = ControlForms.ShowFileNameEditor(null, project, CtlFileNameEditor.FileBrowserType.Open).Controls.OfType<CtlFileNameEditor>().Single();
-            Pump();
-            editor = (FileNameEditor)ctl.bindObject.DataSource;
-            Find<ComboBox>(ctl, "cboFolderType").SelectedValue = FolderTypeAPSJF.ProjectRelative;
+            Open(CtlFileNameEditor.FileBrowserType.Open);
             Assert.Equal(ControlForms.FileNameFilter, Assert.IsType<OpenFileDialog>(ctl.FileDialog).Filter);
             AnswerFileDialog("Open", Path.Combine(m_siteFolder, "inner", "a.txt"));
             Find<Button>(ctl, "btnBrowse").PerformClick();

@@ -261,10 +261,8 @@ namespace Dravidor.Cooperative.Tests
                     "@id", templateId, "@name", fields[i], "@header", i == 1 ? "Object" : "", "@i", i);
             string pattern = "R-1 Reports - " + name + " - *.html";
 
-            using (var main = new FormMain())
+            using (FormMain main = MainOf(projectId))
             {
-                var bound = main.BindProjectAsync(CoProjectInfo.GetCoProjectInfoAsync(projectId).Result);
-                WaitFor(() => bound.IsCompleted);
                 BtnDropDown button = All(main).OfType<BtnDropDown>().Single(b => b.Text == "Create report");
                 Assert.True(button.Enabled);
                 Answer(f => f is FormReportCreate, f =>

@@ -94,20 +94,13 @@ namespace Dravidor.Cooperative.Tests
             Assert.Equal(data.A, again.Selected.Id);
         }
 
-        /// <summary>The main window with the project as its current one, and its Select menu.</summary>
-        static (FormMain Main, ToolStripMenuItem Select) MainOf(Guid projectId)
-        {
-            FormMain main = new FormMain();
-            var bound = main.BindProjectAsync(CoProjectInfo.GetCoProjectInfoAsync(projectId).Result);
-            WaitFor(() => bound.IsCompleted);
-            return (main, (ToolStripMenuItem)main.MainMenuStrip.Items[2]);
-        }
+        static ToolStripMenuItem SelectMenu(FormMain main) => (ToolStripMenuItem)main.MainMenuStrip.Items[2];
 
         [Fact]
         public void ProjectObjectMultiSelectChecksAFoldersChildren()
         {
             var data = NewProjectObjects();
-            var (main, select) = MainOf(data.Project);
+            FormMain main = MainOf(data.Project);
             string[] checkedWithFolder = null;
             AnswerDialog<FormProjectGenericObjectSelect>(form =>
             {
@@ -118,7 +111,7 @@ namespace Dravidor.Cooperative.Tests
                 tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "C").Checked = true;
                 Ok(form);
             });
-            select.DropDownItems[2].PerformClick();
+            SelectMenu(main).DropDownItems[2].PerformClick();
 
             Assert.Equal(new[] { "A", "B", "F" }, checkedWithFolder);
             Assert.Equal("Objects: C", main.Controls.OfType<StatusStrip>().Single().Items[0].Text);
@@ -165,20 +158,20 @@ namespace Dravidor.Cooperative.Tests
         {
             var project = NewProject(2);
             // The main window preselects its project and the job picked last.
-            var (main, select) = MainOf(project.Project);
+            FormMain main = MainOf(project.Project);
             AnswerDialog<FormProjectAndJobSelect>(f =>
             {
                 Find<Grid>(f, "gridJobs").CurrentCell = Find<Grid>(f, "gridJobs").Rows[1].Cells[0];
                 Ok(f);
             });
-            select.DropDownItems[1].PerformClick();
+            SelectMenu(main).DropDownItems[1].PerformClick();
             (Guid Project, Guid Job) preselected = default;
             AnswerDialog<FormProjectAndJobSelect>(f =>
             {
                 preselected = (f.ProjectInfo.Id, f.JobInfo.Id);
                 Ok(f);
             });
-            select.DropDownItems[1].PerformClick();
+            SelectMenu(main).DropDownItems[1].PerformClick();
             main.Dispose();
             Assert.Equal((project.Project, project.Jobs[1]), preselected);
 

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using Dravidor.Cooperative.Business;
 using Xunit;
 
 namespace Dravidor.Cooperative.Tests
@@ -85,6 +86,15 @@ namespace Dravidor.Cooperative.Tests
                 answer(form);
             };
             timer.Start();
+        }
+
+        /// <summary>The main window (not shown) with the project as its current one.</summary>
+        protected static FormMain MainOf(Guid projectId)
+        {
+            FormMain main = new FormMain();
+            var bound = main.BindProjectAsync(CoProjectInfo.GetCoProjectInfoAsync(projectId).Result);
+            WaitFor(() => bound.IsCompleted);
+            return main;
         }
 
         /// <summary>Finds a control of the form by name, at any depth.</summary>
