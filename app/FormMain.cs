@@ -17,7 +17,7 @@ namespace Dravidor.Cooperative
     {
         #region Fields
         Guid m_projectId;
-        Guid m_jobId;
+        JobInfo m_job;
         CoProjectInfo m_project;
         MenuStrip m_menu;
         Panel m_pnlTop;
@@ -96,7 +96,7 @@ namespace Dravidor.Cooperative
             if (CoUIHelper.SelectConnectionString(Program.ProductName) == null)
                 return;
             // Cancelling the update disconnects, as at the start.
-            if (!Program.UpdateDatabase())
+            if (!Program.UpdateDatabase(false))
                 Close();
             else
                 SelectProject();
@@ -120,13 +120,13 @@ namespace Dravidor.Cooperative
             new ReportHelper(m_btnCreateReport, m_toolTip).SetUpMenuAndClickEvent();
         }
 
-        /// <summary>Preselects the current project and the job picked last.</summary>
+        /// <summary>Preselects the job picked last and its project, before any pick the current project.</summary>
         void SelectProjectAndJob(object sender, EventArgs e)
         {
-            FormProjectAndJobSelect form = new FormProjectAndJobSelect(m_projectId, m_jobId);
+            FormProjectAndJobSelect form = new FormProjectAndJobSelect(m_job?.ProjectId ?? m_projectId, m_job?.Id ?? Guid.Empty);
             if (form.ShowDialog(this) != DialogResult.OK || form.JobInfo == null)
                 return;
-            m_jobId = form.JobInfo.Id;
+            m_job = form.JobInfo;
             m_lblStatus.Text = "Job: " + form.JobInfo.Number + " " + form.JobInfo.Name;
         }
 

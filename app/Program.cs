@@ -32,7 +32,7 @@ namespace Dravidor.Cooperative
                 && CoUIHelper.SelectConnectionString(ProductName, true) == null)
                 return false;
 
-            if (!UpdateDatabase())
+            if (!UpdateDatabase(true))
                 return false;
 
             // A load failure is shown here; the report menus then stay empty.
@@ -45,9 +45,10 @@ namespace Dravidor.Cooperative
 
         /// <summary>
         /// Brings the current database up to the scripts (FormDatabaseUpdater). A connection that does
-        /// not open is shown and another one is asked for. False when the user cancelled.
+        /// not open is shown and another one is asked for, saved or set for now as <paramref name="save"/>
+        /// says. False when the user cancelled.
         /// </summary>
-        public static bool UpdateDatabase()
+        public static bool UpdateDatabase(bool save)
         {
             DatabaseUpdater databaseUpdater = null;
             while (databaseUpdater == null)
@@ -56,7 +57,7 @@ namespace Dravidor.Cooperative
                 catch (Exception ex)
                 {
                     FormMessage.ShowError(ex);
-                    if (CoUIHelper.SelectConnectionString(ProductName, true) == null)
+                    if (CoUIHelper.SelectConnectionString(ProductName, save) == null)
                         return false;
                 }
             }

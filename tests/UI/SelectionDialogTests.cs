@@ -156,11 +156,16 @@ namespace Dravidor.Cooperative.Tests
         [Fact]
         public void SelectJobIdReturnsThePreselectedJobOrEmptyOnCancel()
         {
+            var current = NewProject(1);
             var project = NewProject(2);
-            // The main window preselects its project and the job picked last.
-            FormMain main = MainOf(project.Project);
+            // The main window preselects its project, then the job picked last and that job's project.
+            FormMain main = MainOf(current.Project);
+            Guid first = Guid.Empty;
             AnswerDialog<FormProjectAndJobSelect>(f =>
             {
+                first = f.ProjectInfo.Id;
+                Find<SearchBox>(f, "searchBox").Text = project.Number;
+                WaitFor(() => f.ProjectInfo?.Id == project.Project);
                 Find<Grid>(f, "gridJobs").CurrentCell = Find<Grid>(f, "gridJobs").Rows[1].Cells[0];
                 Ok(f);
             });
@@ -173,6 +178,7 @@ namespace Dravidor.Cooperative.Tests
             });
             SelectMenu(main).DropDownItems[1].PerformClick();
             main.Dispose();
+            Assert.Equal(current.Project, first);
             Assert.Equal((project.Project, project.Jobs[1]), preselected);
 
             AnswerDialog<FormProjectAndJobSelect>(f =>

@@ -107,7 +107,10 @@ namespace Dravidor.Cooperative.Tests
             Assert.Contains("nosuchdb", Errors);
         }
 
-        /// <summary>File › Connection… brings the new database up as the start does; Cancel ends the program.</summary>
+        /// <summary>
+        /// File › Connection… brings the new database up as the start does, and a connection asked for
+        /// again after one that does not open is set for now too; Cancel ends the program.
+        /// </summary>
         [Fact]
         public void ConnectingToADatabaseBehindTheScriptsOffersTheUpdateAndCancelEndsTheProgram()
         {
@@ -118,14 +121,21 @@ namespace Dravidor.Cooperative.Tests
                 FormMain main = Show(new FormMain());
                 AnswerDialog<Dravidor.SqlClient.WindowsForms.FormConnectionStringSelect>(form =>
                 {
-                    Find<TextBox>(form, "txtConnectionString").Text = TestDatabase.GetConnectionString(name);
+                    Find<TextBox>(form, "txtConnectionString").Text = TestDatabase.GetConnectionString("nosuchdb");
                     Find<Button>(form, "btnOK").PerformClick();
-                    AnswerDialog<FormDatabaseUpdater>(updater => Find<Button>(updater, "btnCancel").PerformClick());
+                    AnswerDialog<Dravidor.SqlClient.WindowsForms.FormConnectionStringSelect>(again =>
+                    {
+                        Find<TextBox>(again, "txtConnectionString").Text = TestDatabase.GetConnectionString(name);
+                        Find<Button>(again, "btnOK").PerformClick();
+                        AnswerDialog<FormDatabaseUpdater>(updater => Find<Button>(updater, "btnCancel").PerformClick());
+                    });
                 });
 
                 ((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems[0].PerformClick();
 
                 Assert.True(main.IsDisposed);
+                Assert.Contains("nosuchdb", Errors);
+                Assert.Equal(Guid.Empty, ConnectionStringStore.GetSavedCurrentId("Dravidor", "Cooperative"));
                 // An update cancelled before its next statement stops and reports it.
                 DatabaseUpdater cancelled = new DatabaseUpdater();
                 cancelled.CancelUpdate();
