@@ -63,11 +63,15 @@ namespace Dravidor.Cooperative.Business
         public static readonly PropertyInfo<Guid> PropertyTypeIdProperty = RegisterProperty<Guid>(nameof(PropertyTypeId));
         public static readonly PropertyInfo<string> PropertyTypeNameProperty = RegisterProperty<string>(nameof(PropertyTypeName));
         public static readonly PropertyInfo<Guid> MappedPropertyTypeIdProperty = RegisterProperty<Guid>(nameof(MappedPropertyTypeId));
+        public static readonly PropertyInfo<bool> IsDeprecatedProperty = RegisterProperty<bool>(nameof(IsDeprecated));
 
         GenericClassPropertyMap() { }
 
         public Guid PropertyTypeId => GetProperty(PropertyTypeIdProperty);
         public string PropertyTypeName => GetProperty(PropertyTypeNameProperty);
+
+        /// <summary>Whether the target property is deprecated.</summary>
+        public bool IsDeprecated => GetProperty(IsDeprecatedProperty);
 
         public Guid MappedPropertyTypeId
         {
@@ -80,6 +84,7 @@ namespace Dravidor.Cooperative.Business
             GenericClassPropertyMap map = new GenericClassPropertyMap();
             map.LoadProperty(PropertyTypeIdProperty, property.PropertyTypeId);
             map.LoadProperty(PropertyTypeNameProperty, property.PropertyTypeName);
+            map.LoadProperty(IsDeprecatedProperty, property.IsDeprecated);
             map.MarkOld();
             return map;
         }

@@ -46,7 +46,7 @@ namespace Dravidor.Cooperative.WindowsUI
 
         public static ConnectionStringInfo SelectConnectionString(string productName, bool save = false)
         {
-            FormConnectionStringSelect form = new FormConnectionStringSelect("Dravidor", "Cooperative", ConnectionStringHelper.CurrentConnectionStringInstance.Id);
+            using FormConnectionStringSelect form = new FormConnectionStringSelect("Dravidor", "Cooperative", ConnectionStringHelper.CurrentConnectionStringInstance.Id);
             form.RegisteredProductName = productName;
             // Cancel, or OK with nothing selected, returns null and leaves the current connection
             // unchanged.
@@ -69,7 +69,7 @@ namespace Dravidor.Cooperative.WindowsUI
 
         public static GenericClassInfo SelectGenericClass(bool includeFolder, Form owner, Guid[] genericClassIds = null, string formCaption = null)
         {
-            FormGenericClassSelect form = new FormGenericClassSelect(includeFolder, genericClassIds);
+            using FormGenericClassSelect form = new FormGenericClassSelect(includeFolder, genericClassIds);
             if (owner != null) form.SetAsCentredSmallerDialog(owner);
             if (formCaption != null) form.Text = formCaption;
             if (form.ShowDialog() != DialogResult.OK) return null;
@@ -100,7 +100,7 @@ namespace Dravidor.Cooperative.WindowsUI
 
         public static JobInfo SelectJobInfo()
         {
-            FormProjectAndJobSelect form = new FormProjectAndJobSelect();
+            using FormProjectAndJobSelect form = new FormProjectAndJobSelect();
             if (form.ShowDialog() != DialogResult.OK) return null;
             return form.JobInfo;
         }

@@ -116,9 +116,8 @@ namespace Dravidor.Cooperative.WindowsUI
 		private void OnClick( object sender, EventArgs e )
 		{
 			CheckBox checkBox = (CheckBox)sender;
-			// Checking ORs the code in, and unchecking XORs it out. XOR clears the bit only while
-			// it is set, which holds while the boxes mirror IntegerValue. For example, a value of
-			// 5 with code 4 unchecked becomes 1.
+			// Checking ORs the code in, and unchecking clears its bits. For example, a value of 5
+			// with code 4 unchecked becomes 1.
 			long flagValue = (long)checkBox.Tag;
 			GenericObjectProperty objectProperty = bindProperty.DataSource as GenericObjectProperty;
 			// With no bound property the click changes nothing, although the box still shows its
@@ -130,7 +129,7 @@ namespace Dravidor.Cooperative.WindowsUI
 			if (checkBox.Checked)
 				objectProperty.IntegerValue |= flagValue;
 			else
-				objectProperty.IntegerValue ^= flagValue;
+				objectProperty.IntegerValue &= ~flagValue;
 			OnPropertyValueChanged();
 		}
 

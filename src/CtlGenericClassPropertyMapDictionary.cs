@@ -47,14 +47,13 @@ namespace Dravidor.Cooperative.WindowsUI
             foreach (var item in this)
             {
                 CtlGenericClassPropertyMap control = item.Value;
-                // The cast requires every bindProperty to hold a GenericObjectProperty. Any other
-                // source throws InvalidCastException, and a null source throws
-                // NullReferenceException.
-                GenericObjectProperty genericObjectProperty =
-                    (GenericObjectProperty)control.bindProperty.DataSource;
+                // Each bindProperty holds the GenericClassPropertyMap that SetProperty bound; a
+                // null source throws NullReferenceException.
+                GenericClassPropertyMap propertyMap =
+                    (GenericClassPropertyMap)control.bindProperty.DataSource;
 
                 // Non-deprecated controls are never shown or hidden here.
-                if (genericObjectProperty.IsDeprecated)
+                if (propertyMap.IsDeprecated)
                     control.Visible = visible;
             }
         }

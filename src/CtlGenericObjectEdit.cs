@@ -161,9 +161,9 @@ namespace Dravidor.Cooperative.WindowsUI
                 var isFolder = genericObject.IsFolder;
                 chkShowDeprecatedProperties.Visible = !isFolder;
                 lnkCopyValuesFromAnotherObject.Visible = !isFolder;
-                // Folder status sets visibility first. Then, when there are properties, the type
-                // of the first one decides it.
-                lnkCopyNameToFirstProperty.Visible = !isFolder;
+                // Folder status and an empty property list hide it first. Then, when there are
+                // properties, the type of the first one decides it.
+                lnkCopyNameToFirstProperty.Visible = !isFolder && genericObject.Properties.Count > 0;
                 var properties = genericObject.Properties;
                 if (properties.Count > 0)
                 {
@@ -226,6 +226,7 @@ namespace Dravidor.Cooperative.WindowsUI
             	if (properties.GetGenericObjectProperty(id) == null)
             	{
 					controls.Remove(dictionary[id]);
+					dictionary[id].Dispose();
 					dictionary.Remove(id);
             	}
             }

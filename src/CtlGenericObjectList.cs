@@ -129,7 +129,7 @@ namespace Dravidor.Cooperative.WindowsUI
 
         private async void AddFolder(object sender, EventArgs e)
         {
-            var form = new FormStringEdit(StringsScw.AddFolderCaption, string.Empty, 255);
+            using var form = new FormStringEdit(StringsScw.AddFolderCaption, string.Empty, 255);
             if (form.ShowDialog(this) != DialogResult.OK)
                 return;
 
@@ -803,7 +803,9 @@ namespace Dravidor.Cooperative.WindowsUI
             if (m_genericObjectDatas == null)
                 await TryLoadProjectGenericObjectDatas();
 
-            if (m_genericObjectDatas != null)
+            // The user may have moved to another row during the load; the preview follows it.
+            current = CurrentInfo;
+            if (m_genericObjectDatas != null && current != null)
             {
                 var data = m_genericObjectDatas.GetGenericObjectData(current.Id);
                 if (data != null)

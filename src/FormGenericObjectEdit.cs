@@ -104,9 +104,9 @@ namespace Dravidor.Cooperative.WindowsUI
         public IGenericObject IGenericObject
         {
             get { return BusinessObject as IGenericObject; }
-            // The first assignment binds from scratch. Replacing an object runs RebindUIAsync with
-            // saveObject false and rebind true, and that task is not awaited, so the rebind may
-            // finish after the setter returns.
+            // The first assignment binds from scratch. Replacing an object first cancels the old
+            // object's edit through RebindUIAsync (saveObject and rebind false, which completes
+            // at once and rethrows its errors here), then binds the new one.
             set 
             {
                 if (BusinessObject == null)
@@ -116,8 +116,9 @@ namespace Dravidor.Cooperative.WindowsUI
                 }
                 else
                 {
+                    RebindUIAsync(false, false).GetAwaiter().GetResult();
                     BusinessObject = (IEditableBusinessObject)value;
-                    Task<bool> t2 = RebindUIAsync(false, true);
+                    BindUI();
                 }
             }
         }

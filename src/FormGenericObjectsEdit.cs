@@ -135,8 +135,9 @@ namespace Dravidor.Cooperative.WindowsUI
             // 
             //       Because the columns are added once, only the first time the user selects other items, and this function
             //       is called again, it needs to not show the id column the second time!
+            //       An empty collection builds no columns, so there is no colId yet.
             //
-            if (!m_hasHiddenColId)
+            if (!m_hasHiddenColId && colId != null)
             {
                 colId.Visible = false;
                 m_hasHiddenColId = true;
@@ -255,8 +256,8 @@ namespace Dravidor.Cooperative.WindowsUI
                     }
                     catch (Exception ex)
                     {
-                        // On failure completed stays false, so nothing is rebound and the caller
-                        // gets false.
+                        // On failure completed stays false, so the collection is rebound for
+                        // another try and the caller gets false.
                         FormMessage.ShowError(ex);
                     }                
                 }
@@ -268,13 +269,13 @@ namespace Dravidor.Cooperative.WindowsUI
             }
             finally
             {
-                if (rebind & completed)
+                if (rebind | !completed)
                     this.BindUI();
 
                 // Events are turned back on before ResetBindings, so the refresh reaches the grid
                 // and the editor.
                 this.SetRaiseListChangedEvents(true);
-                if (rebind & completed)
+                if (rebind | !completed)
                     this.ResetBindingSources();
             }
 

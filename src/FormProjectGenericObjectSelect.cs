@@ -158,6 +158,11 @@ namespace Dravidor.Cooperative.WindowsUI
 		#region Base Dialog Implementation
 		protected override Task OKAsync()
 		{
+			// With a class required, a greyed folder or object of another class is no choice: the
+			// dialog stays open.
+			GenericObjectInfo greyed = Selected;
+			if (m_genericClassId.IsNotEmpty() && greyed != null && (greyed.IsFolder || greyed.GenericClassId != m_genericClassId))
+				return Task.CompletedTask;
 			Task task = base.OKAsync();
 			this.DialogResult = DialogResult.OK;
 			GenericObjectInfo selected = Selected;
@@ -177,8 +182,8 @@ namespace Dravidor.Cooperative.WindowsUI
 			treeNode.Tag = genericObjectInfo;
 			if (m_genericClassId.IsNotEmpty())
 			{
-				// When a class is required, folders and objects of other classes are greyed, but
-				// they can still be selected.
+				// When a class is required, folders and objects of other classes are greyed; they
+				// can still be selected, but OK does not take them.
 				if (genericObjectInfo.IsFolder || genericObjectInfo.GenericClassId != m_genericClassId) treeNode.ForeColor = SystemColors.GrayText;
 			}
 			foreach (GenericObjectInfo subNodeInfo in list)

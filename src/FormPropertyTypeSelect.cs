@@ -66,6 +66,10 @@ namespace Dravidor.Cooperative.WindowsUI
 
         private void OnGridCellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
         {
+            // Row -1 is the column header, so a double-click there confirms nothing.
+            if (e.RowIndex < 0)
+                return;
+
             // Double-clicking a row confirms the choice, the same as pressing OK.
             OKAsync();
         }

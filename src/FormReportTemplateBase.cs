@@ -176,7 +176,7 @@ namespace Dravidor.Cooperative.WindowsUI
 
 		protected void Edit(ReportTemplate reportTemplate, bool isReadOnly)
 		{
-			var form = new FormReportTemplateEdit(this, reportTemplate, isReadOnly);
+			using var form = new FormReportTemplateEdit(this, reportTemplate, isReadOnly);
 			form.ShowDialog(this);
 			// A different instance coming back means the template was replaced, so the list is
 			// reloaded and the row is reselected by id. The same reference needs no refresh.
@@ -224,7 +224,7 @@ namespace Dravidor.Cooperative.WindowsUI
 			if (reportTemplate.Areas != string.Empty)
 			{
 				string[] areas = reportTemplate.Areas.Split(Environment.NewLine.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-				var form = new FormStringSelect(areas);
+				using var form = new FormStringSelect(areas);
 				form.Text = Dravidor.Business.StringsBiz.Select + " " + Dravidor.Business.StringsBiz.Area;
 				form.SetCancelButtonText(StringsScb.NoArea);
 				if (form.ShowDialog() == DialogResult.OK)
@@ -281,12 +281,13 @@ namespace Dravidor.Cooperative.WindowsUI
 				}
 
 				// The name reads "<project> - <template> - yyyy-MM-dd HH.mm.ss". Dots stand in for
-				// colons, which Windows does not allow in file names.
-				fileName += string.Format("{0} - {1}", reportTemplate.Name, DateTime.Now.ToString("yyyy-MM-dd HH.mm.ss"));
+				// colons, which Windows does not allow in file names; the template name is cleaned
+				// like the project prefix.
+				fileName += string.Format("{0} - {1}", PathHelper.ReplaceIllegalChar(reportTemplate.Name, false, false), DateTime.Now.ToString("yyyy-MM-dd HH.mm.ss"));
 
 				if (showSaveFileDialog)
 				{
-					var dlgSave = new System.Windows.Forms.SaveFileDialog();
+					using var dlgSave = new System.Windows.Forms.SaveFileDialog();
 					dlgSave.DefaultExt = type.Extension.ToLower();
 					dlgSave.FileName = fileName;
 					dlgSave.Filter = type.FileFilter;

@@ -174,7 +174,7 @@ namespace Dravidor.Cooperative.WindowsUI
 
         private async void SaveAs(object sender, EventArgs e)
         {
-            FormStringEdit form = new FormStringEdit(StringsWin.SaveAsCaption, string.Empty);
+            using FormStringEdit form = new FormStringEdit(StringsWin.SaveAsCaption, string.Empty);
             form.StartPosition = FormStartPosition.CenterParent;
             if (form.ShowDialog(this) != DialogResult.OK) return;
 

@@ -102,7 +102,7 @@ namespace Dravidor.Cooperative.WindowsUI
             // The option is looked up per click for this template type. It is null when no
             // ancestor implements IHasReportOption.
             ctx.Option = GetReportOption(btnCreateReport, reportLink.TemplateType.Key);
-            FormReportCreate form = new FormReportCreate(reportLink.TemplateType, ctx);
+            using FormReportCreate form = new FormReportCreate(reportLink.TemplateType, ctx);
             form.ShowDialog();
         }
 

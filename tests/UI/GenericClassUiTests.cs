@@ -163,6 +163,7 @@ namespace Dravidor.Cooperative.Tests
             PropertyTypeInfo[] types = Await(GenericClassTests.NewPropertyTypesAsync(DataTypeEnum.Decimal, DataTypeEnum.Decimal, DataTypeEnum.Integer));
             FormPropertyTypeSelect form = new FormPropertyTypeSelect();
             DataTypeEnum[] filtered = null;
+            DialogResult afterHeader = DialogResult.Abort;
             AnswerDialog<FormPropertyTypeSelect>(dialog =>
             {
                 Grid grid = Find<Grid>(dialog, "grid");
@@ -173,12 +174,17 @@ namespace Dravidor.Cooperative.Tests
 
                 Find<SearchBox>(dialog, "searchBox").Text = types[1].Name;
                 WaitFor(() => grid.Rows.Count == 1);
+                // A double-click on the column header (row -1) confirms nothing; one on a row does.
+                typeof(FormPropertyTypeSelect).GetMethod("OnGridCellMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(dialog, new object[] { grid, new DataGridViewCellMouseEventArgs(0, -1, 1, 1, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0)) });
+                afterHeader = dialog.DialogResult;
                 typeof(DataGridView).GetMethod("OnCellMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(0, 0, 1, 1, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0)) });
             });
 
             Assert.Equal(DialogResult.OK, form.ShowDialog());
             Assert.Equal(types[1].Id, form.PropertyTypeInfo.Id);
+            Assert.Equal(DialogResult.None, afterHeader);
             Assert.True(filtered.Length >= 2);
             Assert.All(filtered, t => Assert.Equal(DataTypeEnum.Decimal, t));
         }

@@ -232,6 +232,7 @@ namespace Dravidor.Cooperative.Tests
         [Fact]
         public void ConvertMapsThePropertiesAndTheConvertedObjectSavesFromItsEditor()
         {
+            Database.Execute("update generic_class_property set is_deprecated = true where generic_class_id = @g and property_type_id = @s", "@g", m_girder, "@s", m_span);
             CtlGenericObjectList list = ShowMain();
             Grid grid = Find<Grid>(list, "grid");
             grid.ClearSelection();
@@ -243,9 +244,15 @@ namespace Dravidor.Cooperative.Tests
                 classes.Position = classes.Cast<GenericClassInfo>().ToList().FindIndex(c => c.Id == m_girder);
                 Ok(f);
             });
+            bool[] visibleWithoutDeprecated = null;
             AnswerDialog<FormGenericClassMap>(f =>
             {
                 WaitFor(() => f.Controls.Find("cboMapped", true).Length == 2);
+                // Hiding the deprecated properties hides Span (deprecated in Girder) alone.
+                var controls = (CtlGenericClassPropertyMapDictionary)typeof(FormGenericClassMap).GetField("m_controls", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                controls.SetDeprecatedPropertiesVisibility(false);
+                visibleWithoutDeprecated = new[] { m_span, m_colour }.Select(id => controls[id].Visible).ToArray();
+                controls.SetDeprecatedPropertiesVisibility(true);
                 ComboBox[] maps = f.Controls.Find("cboMapped", true).Cast<ComboBox>().ToArray();
                 // Colour maps onto Colour by itself; Span is mapped onto Length by hand.
                 Assert.Equal(m_colour, maps.Select(c => c.SelectedValue).OfType<Guid>().Single(v => v != Guid.Empty));
@@ -258,6 +265,7 @@ namespace Dravidor.Cooperative.Tests
             WaitFor(() => (editor = Application.OpenForms.OfType<FormGenericObjectEdit>().FirstOrDefault(f => f.Visible)) != null);
             WaitFor(() => Find<TextBox>(editor, "txtGenericClassName").Text.StartsWith("Girder"));
             Assert.Equal("B1", Find<TextBox>(editor, "txtName").Text);
+            Assert.Equal(new[] { false, true }, visibleWithoutDeprecated);
             Ok(editor);
             WaitFor(() => list.GenericObjectList.GetItem(m_b1).GenericClassId == m_girder);
 

@@ -248,6 +248,23 @@ namespace Dravidor.Cooperative.Tests
         }
 
         [Fact]
+        public void ObjectEditorWithoutPropertiesHidesTheNameLinkAndAReplacedObjectEndsItsEdit()
+        {
+            m_classId = Guid.NewGuid();
+            Database.Execute("insert into generic_class (id, name) values (@id, @name)", "@id", m_classId, "@name", "Bare" + m_suffix);
+            m_projectId = NewProject();
+            var first = (Csla.Core.BusinessBase)Dravidor.Cooperative.Business.GenericObjectBase.GetGenericObject(NewObject(m_projectId, "First"), 0);
+            var second = Dravidor.Cooperative.Business.GenericObjectBase.GetGenericObject(NewObject(m_projectId, "Second"), 0);
+
+            FormGenericObjectEdit form = Show(new FormGenericObjectEdit((Dravidor.Cooperative.Business.IGenericObject)first));
+            Assert.False(Find<LinkLabel>(form, "lnkCopyNameToFirstProperty").Visible);
+            form.IGenericObject = second;
+            Assert.Equal(0, first.EditLevel);
+            Assert.Equal("Second", Find<TextBox>(form, "txtName").Text);
+            Assert.Equal("", Errors);
+        }
+
+        [Fact]
         public void ObjectEditorShowsAFailedLoad()
         {
             FormGenericObjectEdit form = Show(new FormGenericObjectEdit(Guid.NewGuid(), 0));
@@ -287,7 +304,7 @@ namespace Dravidor.Cooperative.Tests
             AddProperty("Title", DataTypeEnum.TextualShort);
             AddProperty("Code", DataTypeEnum.TextualFixed);
             AddProperty("Old", DataTypeEnum.TextualShort, isDeprecated: true);
-            AddProperty("Count", DataTypeEnum.Integer);
+            AddProperty("Count", DataTypeEnum.Integer, maxInteger: 100);
             m_projectId = NewProject();
         }
 
@@ -325,10 +342,19 @@ namespace Dravidor.Cooperative.Tests
             Assert.True(title.btnCopyValue.Visible && title.btnCopyValue.Enabled);
             title.btnCopyValue.PerformClick();
             Assert.Equal("Alpha", Cell(grid, "B", "Title"));
+            Assert.Equal("", Errors);
+            // A save that a broken rule fails leaves the rows bound, so the mended value saves.
+            Inner<TextBox>(Editor(form, "Count")).Text = "500";
+            Button(form, "OK").PerformClick();
+            WaitFor(() => Errors.Contains("not valid"));
+            string failedSave = Errors;
+            Assert.True(form.Visible);
+            Inner<TextBox>(Editor(form, "Count")).Text = "5";
             Button(form, "OK").PerformClick();
             WaitFor(() => !form.Visible);
 
-            Assert.Equal("", Errors);
+            Assert.Equal(failedSave, Errors);
+            Assert.Equal(5L, Value(a, "Count", "integer_value"));
             Assert.Equal("Alpha", Value(a, "Title", "string_value"));
             Assert.Equal("Alpha", Value(b, "Title", "string_value"));
             Assert.Equal("K1", Value(a, "Code", "string_value"));
@@ -340,6 +366,12 @@ namespace Dravidor.Cooperative.Tests
         public void GridEditorCopiesNothingWithoutOtherRowsAndCancelDiscards()
         {
             ThreeObjectsOfAClass();
+            // A class with no objects in the project opens an empty editor.
+            AnswerDialog<FormGenericClassSelect>(dialog => Button(dialog, "OK").PerformClick());
+            var empty = new ProgramGenericDataUI().ShowMultipleGenericObjectsEditorAsync(m_projectId, new[] { m_classId });
+            WaitFor(() => empty.IsCompleted);
+            Assert.Equal("", Errors);
+            Application.OpenForms.OfType<FormGenericObjectsEdit>().Single().Dispose();
             Guid a = NewObject(m_projectId, "A"), b = NewObject(m_projectId, "B");
             SetValue(a, "Title", "string_value", "Saved");
 

@@ -66,7 +66,7 @@ namespace Dravidor.Cooperative.Tests
             var form = new FormProjectGenericObjectSelect(data.Project, data.Class1);
             string[] top = null;
             Color[] colours = null;
-            DialogResult afterFolder = DialogResult.Abort;
+            DialogResult afterFolder = DialogResult.Abort, afterOtherClass = DialogResult.Abort;
             AnswerDialog<FormProjectGenericObjectSelect>(f =>
             {
                 TreeView tree = Find<TreeView>(f, "tree");
@@ -79,12 +79,17 @@ namespace Dravidor.Cooperative.Tests
                 tree.SelectedNode = folder;
                 doubleClick.Invoke(f, new object[] { tree, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0) });
                 afterFolder = f.DialogResult;
+                // A double-click on a greyed object of another class picks nothing.
+                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "C");
+                doubleClick.Invoke(f, new object[] { tree, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0) });
+                afterOtherClass = f.DialogResult;
                 tree.SelectedNode = folder.Nodes.Cast<TreeNode>().Single(n => n.Text == "A");
                 doubleClick.Invoke(f, new object[] { tree, new MouseEventArgs(MouseButtons.Left, 2, 1, 1, 0) });
             });
             Assert.Equal(DialogResult.OK, form.ShowDialog());
             Assert.Equal(data.A, form.Selected.Id);
             Assert.Equal(DialogResult.None, afterFolder);
+            Assert.Equal(DialogResult.None, afterOtherClass);
             Assert.Equal(new[] { "C", "F" }, top);
             // C (another class) and F (a folder) are greyed; A and B (the required class) are not.
             Assert.Equal(new[] { true, true, false, false }, colours.Select(c => c == SystemColors.GrayText));
