@@ -160,8 +160,8 @@ namespace Dravidor.Cooperative.WindowsUI
 		{
 			// With a class required, a greyed folder or object of another class is no choice: the
 			// dialog stays open.
-			GenericObjectInfo greyed = Selected;
-			if (m_genericClassId.IsNotEmpty() && greyed != null && (greyed.IsFolder || greyed.GenericClassId != m_genericClassId))
+			GenericObjectInfo picked = Selected;
+			if (m_genericClassId.IsNotEmpty() && picked != null && (picked.IsFolder || picked.GenericClassId != m_genericClassId))
 				return Task.CompletedTask;
 			Task task = base.OKAsync();
 			this.DialogResult = DialogResult.OK;
