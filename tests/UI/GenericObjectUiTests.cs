@@ -253,13 +253,13 @@ namespace Dravidor.Cooperative.Tests
             m_classId = Guid.NewGuid();
             Database.Execute("insert into generic_class (id, name) values (@id, @name)", "@id", m_classId, "@name", "Bare" + m_suffix);
             m_projectId = NewProject();
-            var first = (Csla.Core.BusinessBase)Dravidor.Cooperative.Business.GenericObjectBase.GetGenericObject(NewObject(m_projectId, "First"), 0);
+            var first = Dravidor.Cooperative.Business.GenericObjectBase.GetGenericObject(NewObject(m_projectId, "First"), 0);
             var second = Dravidor.Cooperative.Business.GenericObjectBase.GetGenericObject(NewObject(m_projectId, "Second"), 0);
 
-            FormGenericObjectEdit form = Show(new FormGenericObjectEdit((Dravidor.Cooperative.Business.IGenericObject)first));
+            FormGenericObjectEdit form = Show(new FormGenericObjectEdit(first));
             Assert.False(Find<LinkLabel>(form, "lnkCopyNameToFirstProperty").Visible);
             form.IGenericObject = second;
-            Assert.Equal(0, first.EditLevel);
+            Assert.Equal(0, ((Csla.Core.BusinessBase)first).EditLevel);
             Assert.Equal("Second", Find<TextBox>(form, "txtName").Text);
             Assert.Equal("", Errors);
         }
