@@ -101,7 +101,6 @@ namespace Dravidor.Cooperative.WindowsUI
             // txtSymbol
             // 
             txtSymbol.DataBindings.Add(new System.Windows.Forms.Binding("Text", bindObject, "Symbol", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
-            txtSymbol.DataBindings.Add(new System.Windows.Forms.Binding("Editable", bindObject, "CanEdit", true, System.Windows.Forms.DataSourceUpdateMode.OnPropertyChanged));
             txtSymbol.Editable = true;
             txtSymbol.Location = new System.Drawing.Point(150, 64);
             txtSymbol.MaxLength = 20;

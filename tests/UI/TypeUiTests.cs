@@ -140,7 +140,7 @@ namespace Dravidor.Cooperative.Tests
         [Fact]
         public void UnitTypesEditDeletesOnlyWhereCanEditAndRequiresAName()
         {
-            // Own units in sort order; the third is in use, so it is locked like a built-in one.
+            // Own units in sort order; the third is in use, so only its symbol can change.
             string own = TestDatabase.Unique("own unit");
             Guid[] ownIds = { Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid() };
             for (int i = 0; i < ownIds.Length; i++)
@@ -153,7 +153,6 @@ namespace Dravidor.Cooperative.Tests
             Select(grid, r => Named(r, "metre"));
             Assert.False(delete.Enabled);
             Assert.False(Find<TxtTextBox>(form, "txtName").Editable);
-            Assert.False(Find<TxtTextBox>(form, "txtSymbol").Editable);
 
             // The database refuses a new name for a unit that came into use after loading.
             Database.InsertPropertyType(TestDatabase.Unique("Depth"), 12, ownIds[3]);
@@ -181,9 +180,11 @@ namespace Dravidor.Cooperative.Tests
             Pump(50);
             Select(grid, r => Named(r, own + 2));
             Assert.False(delete.Enabled);
+            Find<TextBox>(form, "txtSymbol").Text = "u2";
             Button(form, "OK").PerformClick();
             WaitFor(() => !form.Visible);
             Assert.Equal(0L, Scalar("select count(*) from unit_type where id in (@id0, @id1)", "@id0", ownIds[0], "@id1", ownIds[1]));
+            Assert.Equal("u2", Scalar("select symbol from unit_type where id = @id", "@id", ownIds[2]));
             Assert.Equal(1L, Scalar("select count(*) from unit_type where id = @id", "@id", MetreId));
         }
     }
