@@ -54,8 +54,7 @@ namespace Dravidor.Cooperative.WindowsUI
 		{
 			get
 			{
-				List<GenericObjectInfo> list = this.GetMultiSelected(tree.Nodes);
-				return list.ToArray();
+				return this.GetMultiSelected(tree.Nodes).ToArray();
 			}
 		}
 		#endregion
@@ -67,12 +66,10 @@ namespace Dravidor.Cooperative.WindowsUI
 			try
 			{
 				GenericObjectList list = GenericObjectList.GetListByProject(this.m_projectId);
-				TreeNodeCollection hireachyNodes = this.tree.Nodes;
 				foreach (GenericObjectInfo genericInfo in list)
 				{
-					if ((genericInfo.ParentGenericObjectId.IsNotEmpty())) continue;
-					TreeNode treeNode = this.NewTreeNode(genericInfo, list);
-					hireachyNodes.Add(treeNode);
+					if (genericInfo.ParentGenericObjectId.IsNotEmpty()) continue;
+					this.tree.Nodes.Add(this.NewTreeNode(genericInfo, list));
 				}
 				// The sorter is set after all nodes are added, and setting Sorted then orders the
 				// whole tree with it.
@@ -160,12 +157,11 @@ namespace Dravidor.Cooperative.WindowsUI
 		{
 			// With a class required, a greyed folder or object of another class is no choice: the
 			// dialog stays open.
-			GenericObjectInfo picked = Selected;
-			if (m_genericClassId.IsNotEmpty() && picked != null && (picked.IsFolder || picked.GenericClassId != m_genericClassId))
+			GenericObjectInfo selected = Selected;
+			if (m_genericClassId.IsNotEmpty() && selected != null && (selected.IsFolder || selected.GenericClassId != m_genericClassId))
 				return Task.CompletedTask;
 			Task task = base.OKAsync();
 			this.DialogResult = DialogResult.OK;
-			GenericObjectInfo selected = Selected;
 			// Only the focused node is remembered, even when several nodes are checked.
 			if (selected != null) s_projectGenericObjectMap[m_projectId] = selected.Id;
 			return task;
@@ -178,7 +174,6 @@ namespace Dravidor.Cooperative.WindowsUI
 			Guid id = genericObjectInfo.Id;
 
 			TreeNode treeNode = new TreeNode(genericObjectInfo.ToString(), imageIndex, imageIndex);
-			TreeNodeCollection subNodes = treeNode.Nodes;
 			treeNode.Tag = genericObjectInfo;
 			if (m_genericClassId.IsNotEmpty())
 			{
@@ -189,8 +184,7 @@ namespace Dravidor.Cooperative.WindowsUI
 			foreach (GenericObjectInfo subNodeInfo in list)
 			{
 				if (subNodeInfo.ParentGenericObjectId != id) continue;
-				TreeNode subTreeNode = this.NewTreeNode(subNodeInfo, list);
-				subNodes.Add(subTreeNode);
+				treeNode.Nodes.Add(this.NewTreeNode(subNodeInfo, list));
 			}
 			return treeNode;
 		}
@@ -198,7 +192,7 @@ namespace Dravidor.Cooperative.WindowsUI
 		{
 			foreach (TreeNode node in nodes)
 			{
-				GenericObjectInfo genericObjectInfo = (GenericObjectInfo)(node.Tag);
+				GenericObjectInfo genericObjectInfo = (GenericObjectInfo)node.Tag;
 				if (genericObjectInfo.Id == id)
 				{
 					tree.SelectedNode = node;
@@ -215,11 +209,9 @@ namespace Dravidor.Cooperative.WindowsUI
 			{
 				// Children are collected before their parent, so checked descendants come before a
 				// checked folder.
-				List<GenericObjectInfo> list = GetMultiSelected(node.Nodes);
-				result.AddRange(list);
+				result.AddRange(GetMultiSelected(node.Nodes));
 				if (!node.Checked) continue;
-				GenericObjectInfo genericObjectInfo = (GenericObjectInfo)node.Tag;
-				result.Add(genericObjectInfo);
+				result.Add((GenericObjectInfo)node.Tag);
 			}
 			return result;
 		}
