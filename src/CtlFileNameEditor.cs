@@ -82,7 +82,7 @@ namespace Dravidor.Cooperative.WindowsUI
 
             // Not awaited: BindUI returns before the site folder list is filled.
             // TryLoadFolderNamesAsync reports its own errors.
-            var t = TryLoadFolderNamesAsync();
+            _ = TryLoadFolderNamesAsync();
         }
 
         private async Task TryLoadFolderNamesAsync()
@@ -205,12 +205,12 @@ namespace Dravidor.Cooperative.WindowsUI
         {
             if (m_instance == null) return;
 
-            DisplayValueItemBase<FolderTypeAPSJF> folder = this.cboFolderType.SelectedItem as DisplayValueItemBase<FolderTypeAPSJF>;
-            if (folder == null) return;
+            DisplayValueItemBase<FolderTypeAPSJF> itemFolderType = this.cboFolderType.SelectedItem as DisplayValueItemBase<FolderTypeAPSJF>;
+            if (itemFolderType == null) return;
             // SelectionChangeCommitted fires only on user changes, so binding never opens the
             // list. It opens only when the user picks SiteFolderRelative and no site folder is set
             // yet.
-            if (folder.Value == FolderTypeAPSJF.SiteFolderRelative)
+            if (itemFolderType.Value == FolderTypeAPSJF.SiteFolderRelative)
             {
                 if (m_instance.SiteFolderName == string.Empty)
                     this.cboSiteFolderName.DroppedDown = true;

@@ -40,7 +40,7 @@ namespace Dravidor.Cooperative.WindowsUI
             base.OnShown(e);
 
             // The task is not awaited; BindUIAsync catches its own exceptions.
-            Task g = BindUIAsync();
+            _ = BindUIAsync();
         }
 
         #endregion
@@ -65,7 +65,7 @@ namespace Dravidor.Cooperative.WindowsUI
         #region Methods
         public async Task BindUIAsync()
         {
-            FormExtensions.BeforeLoading(this);
+            this.BeforeLoading();
 
             try
             {
@@ -81,7 +81,7 @@ namespace Dravidor.Cooperative.WindowsUI
             }
 
             // Runs after both success and failure, because the catch does not rethrow.
-            FormExtensions.AfterLoading(this);
+            this.AfterLoading();
 
             // Must come after the list is bound, or there is no row to position on.
             if (m_projectIdToSelect.IsNotEmpty())

@@ -48,7 +48,7 @@ namespace Dravidor.Cooperative.WindowsUI
             if (DesignMode)
                 return;
 
-            var task = TryLoadAsync();
+            _ = TryLoadAsync();
         }
 
         public override string HelpKeyword => "property-types";
