@@ -94,20 +94,20 @@ namespace Dravidor.Cooperative.WindowsUI
             if (m_instance == null)
                 return;
 
-            string initalPath;
+            string initialPath;
 
             if(m_instance.IsAllowedProjectRelative)
-                initalPath = m_instance.GetFolderPathAPF();
+                initialPath = m_instance.GetFolderPathAPF();
             else
-                initalPath = m_instance.GetFolderPathAF();
+                initialPath = m_instance.GetFolderPathAF();
 
 
             // Returns false if the user cancels, leaving the folder unchanged. The dialog is owned
             // by the parent form's window.
-            if (!UIHelper.SelectFolder(initalPath, this.ParentForm.Handle, ref initalPath))
+            if (!UIHelper.SelectFolder(initialPath, this.ParentForm.Handle, ref initialPath))
                 return;
 
-            m_instance.SetFolderAndTryScanForRelativeFolder(initalPath);
+            m_instance.SetFolderAndTryScanForRelativeFolder(initialPath);
         }
 
 

@@ -100,7 +100,7 @@ namespace Dravidor.Cooperative.WindowsUI
 
         #endregion
 
-        #region Public Public Load/Create/Save Methods
+        #region Public Load/Create/Save Methods
 
         public override void OnShown()
         {

@@ -29,14 +29,14 @@ namespace Dravidor.Cooperative.WindowsUI
 		/// </summary>
 		private System.ComponentModel.IContainer components = null;
 
-		public FormDatabaseUpdater( DatabaseUpdater dataBaseUpdater )
+		public FormDatabaseUpdater( DatabaseUpdater databaseUpdater )
 		{
 			//
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
 
-			m_databaseUpdater = dataBaseUpdater;
+			m_databaseUpdater = databaseUpdater;
 
 			// The designer text holds a {0} placeholder. This must run after InitializeComponent,
 			// or the product name has nothing to fill.
