@@ -4,19 +4,6 @@ using Dravidor.Business;
 using Dravidor.Windows;
 using Dravidor.Cooperative.Business;
 
-using ChkCheckBox = System.Windows.Forms.ChkCheckBox;
-using ChkToggle = System.Windows.Forms.ChkToggle;
-using CtlDateTimePicker = System.Windows.Forms.CtlDateTimePicker;
-
-using AutoCompleteMode = System.Windows.Forms.AutoCompleteMode;
-using AutoCompleteSource = System.Windows.Forms.AutoCompleteSource;
-
-using Control = System.Windows.Forms.Control;
-using CboComboBox = System.Windows.Forms.CboComboBox;
-using LblLabel = System.Windows.Forms.LblLabel;
-using TxtNumeric = System.Windows.Forms.TxtNumeric;
-
-using Bind = System.Windows.Forms.Binding;
 using System.Windows.Forms;
 
 namespace Dravidor.Cooperative.WindowsUI

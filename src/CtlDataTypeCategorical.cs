@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ListItemCollection = System.Windows.Forms.ComboBox.ObjectCollection;
 
 using Dravidor.Windows;
 using Dravidor.Cooperative.Business;
-
-using ChkCheckBox = System.Windows.Forms.ChkCheckBox;
-
-using Control = System.Windows.Forms.Control;
 
 namespace Dravidor.Cooperative.WindowsUI
 {

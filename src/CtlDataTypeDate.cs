@@ -5,10 +5,6 @@ using Dravidor.Windows;
 
 using CtlDateTimePicker = System.Windows.Forms.CtlDateTimePicker;
 
-using Control = System.Windows.Forms.Control;
-using TextBoxBase = System.Windows.Forms.TextBoxBase;
-
-
 namespace Dravidor.Cooperative.WindowsUI
 {
 	/// <summary>

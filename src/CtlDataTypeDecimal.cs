@@ -3,11 +3,8 @@ using Dravidor.Windows;
 
 using KeyEventArgs = System.Windows.Forms.KeyEventArgs;
 using LblLabel = System.Windows.Forms.LblLabel;
-using TxtTextBox = System.Windows.Forms.TxtTextBox;
 
-using Control = System.Windows.Forms.Control;
 using TxtNumeric = System.Windows.Forms.TxtNumeric;
-
 
 namespace Dravidor.Cooperative.WindowsUI
 {

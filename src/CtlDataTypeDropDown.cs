@@ -5,7 +5,6 @@ using Dravidor.Cooperative.Business;
 
 using KeyEventArgs = System.Windows.Forms.KeyEventArgs;
 
-using Control = System.Windows.Forms.Control;
 using CboComboBox = System.Windows.Forms.CboComboBox;
 
 namespace Dravidor.Cooperative.WindowsUI

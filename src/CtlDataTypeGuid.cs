@@ -3,11 +3,7 @@ using Dravidor.Cooperative.Business;
 
 using MaskedTextBox = System.Windows.Forms.MaskedTextBox;
 
-using ErrorProvider = System.Windows.Forms.ErrorProvider;
-using Font = System.Drawing.Font;
 using KeyEventArgs = System.Windows.Forms.KeyEventArgs;
-
-using Control = System.Windows.Forms.Control;
 
 namespace Dravidor.Cooperative.WindowsUI
 {

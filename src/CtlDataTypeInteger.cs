@@ -4,9 +4,7 @@ using Dravidor.Windows;
 using KeyEventArgs = System.Windows.Forms.KeyEventArgs;
 using LblLabel = System.Windows.Forms.LblLabel;
 
-using Control = System.Windows.Forms.Control;
 using TxtNumeric = System.Windows.Forms.TxtNumeric;
-
 
 namespace Dravidor.Cooperative.WindowsUI
 {

@@ -1,11 +1,6 @@
 using Dravidor.Windows;
 using Dravidor.Cooperative.Business;
 
-using KeyEventArgs = System.Windows.Forms.KeyEventArgs;
-
-using Control = System.Windows.Forms.Control;
-using TxtTextBox = System.Windows.Forms.TxtTextBox;
-
 namespace Dravidor.Cooperative.WindowsUI
 {
 	/// <summary>
