@@ -19,7 +19,7 @@ namespace Dravidor.Cooperative.WindowsUI
         public GenericObjectList GenericObjectList { get; private set; }
 
         private Guid m_projectId;
-        private System.Collections.Generic.Dictionary<Guid, TreeNode> m_dictionary = new System.Collections.Generic.Dictionary<Guid, TreeNode>();
+        private System.Collections.Generic.Dictionary<Guid, TreeNode> m_nodesById = new System.Collections.Generic.Dictionary<Guid, TreeNode>();
         private FilterableBindingList<GenericObjectInfo> m_filterTree;
         private ProjectGenericObjectDatas m_genericObjectDatas = null;
         private TreeNode m_lastNodeSelected = null;
@@ -124,7 +124,7 @@ namespace Dravidor.Cooperative.WindowsUI
             Guid parentId = GetSelectedNodeId();
             // With the root selected, parentId is empty and the new record is created at the top
             // level.
-            GenericDataUI.Instance.NewGenericObject(0, m_projectId, parentId);
+            GenericDataUI.Instance.NewGenericObject(GenericObjectType.Project, m_projectId, parentId);
         }
 
         private async void AddFolder(object sender, EventArgs e)
@@ -137,7 +137,7 @@ namespace Dravidor.Cooperative.WindowsUI
             {
                 Guid parentGenericObjectId = GetSelectedNodeId();
                 var genericClass = await GenericClass.GetGenericClassAsync(GenericClass.FOLDER_ID);
-                var newInstance = GenericObjectBase.NewGenericObject(0, m_projectId, genericClass, parentGenericObjectId);
+                var newInstance = GenericObjectBase.NewGenericObject(GenericObjectType.Project, m_projectId, genericClass, parentGenericObjectId);
                 newInstance.GenericObject.Name = form.Value;
                 // The saved instance replaces the unsaved one so its Id is used for the lookup
                 // below.
@@ -145,9 +145,9 @@ namespace Dravidor.Cooperative.WindowsUI
                 await BindUIAsync(m_projectId);
 
                 // The node is looked up only after the reload, because BindUIAsync recreates every
-                // node and rebuilds m_dictionary.
+                // node and rebuilds m_nodesById.
                 TreeNode node;
-                if (m_dictionary.TryGetValue(newInstance.Id, out node))
+                if (m_nodesById.TryGetValue(newInstance.Id, out node))
                     tree.SelectedNode = node;
             }
             catch (Exception ex)
@@ -337,14 +337,14 @@ namespace Dravidor.Cooperative.WindowsUI
 
             try
             {
-                var newCopy = await GenericObjectBase.CreateNewCopyAndSaveAsync(id, 0, true, this.GenericObjectList, false);
+                var newCopy = await GenericObjectBase.CreateNewCopyAndSaveAsync(id, GenericObjectType.Project, true, this.GenericObjectList, false);
                 // The cached preview data is dropped so the copy can be previewed after the
                 // reload.
                 m_genericObjectDatas = null;
                 await BindUIAsync(m_projectId);
 
                 TreeNode node;
-                if (m_dictionary.TryGetValue(newCopy.Id, out node))
+                if (m_nodesById.TryGetValue(newCopy.Id, out node))
                     tree.SelectedNode = node;
             }
             catch (Exception ex)
@@ -400,13 +400,13 @@ namespace Dravidor.Cooperative.WindowsUI
             // Expanded state is kept by object id, not by node, because every node is recreated
             // below. Ids that no longer exist are skipped when the state is restored.
             var expanded = new System.Collections.Generic.List<Guid>();
-            foreach(var pair in m_dictionary)
+            foreach(var pair in m_nodesById)
             {
                 if (pair.Value.IsExpanded)
                     expanded.Add(pair.Key);
             }
 
-            m_dictionary.Clear();
+            m_nodesById.Clear();
             tree.BeginUpdate();
             tree.Nodes.Clear();
 
@@ -427,13 +427,13 @@ namespace Dravidor.Cooperative.WindowsUI
                     node.SelectedImageIndex = 1;
                 }
 
-                m_dictionary.Add(info.Id, node);
+                m_nodesById.Add(info.Id, node);
             }
 
             // A second pass links the nodes because a child can come before its parent in the
             // list. A node whose parent id is not in the list is never attached and does not
             // appear in the tree.
-            foreach (var pair in m_dictionary)
+            foreach (var pair in m_nodesById)
             {
                 var node = pair.Value;
                 var info = (GenericObjectInfo)node.Tag;
@@ -442,7 +442,7 @@ namespace Dravidor.Cooperative.WindowsUI
                 else
                 {
                     TreeNode parentNode;
-                    if (m_dictionary.TryGetValue(info.ParentGenericObjectId, out parentNode))
+                    if (m_nodesById.TryGetValue(info.ParentGenericObjectId, out parentNode))
                         parentNode.Nodes.Add(node);
                 }
             }
@@ -453,7 +453,7 @@ namespace Dravidor.Cooperative.WindowsUI
             foreach (var id in expanded)
             {
                 TreeNode node;
-                if (m_dictionary.TryGetValue(id, out node))
+                if (m_nodesById.TryGetValue(id, out node))
                     node.Expand();
             }
 
@@ -868,7 +868,7 @@ namespace Dravidor.Cooperative.WindowsUI
                         bindList.ResetBindings(false);
 
                         TreeNode node;
-                        if (m_dictionary.TryGetValue(info.Id, out node))
+                        if (m_nodesById.TryGetValue(info.Id, out node))
                             node.Text = info.Name.ToString();
                         return;
                     }
@@ -884,7 +884,7 @@ namespace Dravidor.Cooperative.WindowsUI
                             LoadTree();
 
                             TreeNode nodeProject;
-                            if (m_dictionary.TryGetValue(genericObject.Id, out nodeProject))
+                            if (m_nodesById.TryGetValue(genericObject.Id, out nodeProject))
                             {
                                 nodeProject.EnsureVisible();
                                 tree.SelectedNode = nodeProject;
