@@ -75,9 +75,9 @@ namespace Dravidor.Cooperative.WindowsUI
             grid.SetChkShowSelectedItemsOnly(chkShowSelectedItemsOnly, true, null);
 
             // Set up data sources
-            ((ComboBox)cboPaperSize).SetDataSource(PaperSizeEnumExtensions.GetList());
-            ((ComboBox)cboPageOrientation).SetDataSource(PageOrientationEnumExtensions.GetList());
-            ((ComboBox)cboAlignmentHorizontal).SetDataSource(AlignmentHorizontalExtensions.GetList());
+            cboPaperSize.SetDataSource(PaperSizeEnumExtensions.GetList());
+            cboPageOrientation.SetDataSource(PageOrientationEnumExtensions.GetList());
+            cboAlignmentHorizontal.SetDataSource(AlignmentHorizontalExtensions.GetList());
 
             // Register events
             bindObject.CurrentItemChanged += OnCurrentItemChanged;
@@ -251,7 +251,7 @@ namespace Dravidor.Cooperative.WindowsUI
                     {
                         // SaveAsync returns a new instance, so the field is replaced. The old
                         // instance must not be used after this.
-                        m_reportTemplate = (ReportTemplate)await m_reportTemplate.SaveAsync();
+                        m_reportTemplate = await m_reportTemplate.SaveAsync();
                         operationCompleted = true;
                         ObjectEventHelper.Instance.OnObjectSaved(this, m_reportTemplate);
                     }

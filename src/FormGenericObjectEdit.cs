@@ -111,13 +111,13 @@ namespace Dravidor.Cooperative.WindowsUI
             {
                 if (BusinessObject == null)
                 {
-                    BusinessObject = (IEditableBusinessObject) value;
+                    BusinessObject = value;
                     BindUI();
                 }
                 else
                 {
                     RebindUIAsync(false, false).GetAwaiter().GetResult();
-                    BusinessObject = (IEditableBusinessObject)value;
+                    BusinessObject = value;
                     BindUI();
                 }
             }

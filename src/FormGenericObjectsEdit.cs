@@ -99,7 +99,7 @@ namespace Dravidor.Cooperative.WindowsUI
             // closes it with ApplyEdit on save or CancelEdit on cancel, so every row's changes are
             // kept or dropped together.
             this.Collection = genericObjects;
-            ((BusinessBindingListBase<T, C>)genericObjects).BeginEdit();
+            genericObjects.BeginEdit();
 
             // Grid columns come only from the first record's properties. An empty collection
             // builds no columns here.
@@ -242,12 +242,12 @@ namespace Dravidor.Cooperative.WindowsUI
 
                 if (saveObject)
                 {
-                    ((ISupportUndo)this.Collection).ApplyEdit();
+                    this.Collection.ApplyEdit();
                     try
                     {
                         // SaveAsync returns a new collection instance. The form must switch to it,
                         // or later edits would go to the stale object.
-                        var savedCollection = await ((ISavable)this.Collection).SaveAsync();
+                        var savedCollection = await this.Collection.SaveAsync();
 
                         this.HasBeenSaved = true;
                         this.Collection = (IEditableCollection)savedCollection;
@@ -263,7 +263,7 @@ namespace Dravidor.Cooperative.WindowsUI
                 }
                 else
                 {
-                    ((ISupportUndo)this.Collection).CancelEdit();
+                    this.Collection.CancelEdit();
                     completed = true;
                 }
             }

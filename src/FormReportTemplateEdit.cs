@@ -182,7 +182,7 @@ namespace Dravidor.Cooperative.WindowsUI
             // entered name.
             ReportTemplate reportTemplate = ReportTemplate.NewReportTemplate(ReportTemplate);
 
-            reportTemplate.Name = (string) form.Value;
+            reportTemplate.Name = form.Value;
 
             SetReportTemplate(reportTemplate);
 
