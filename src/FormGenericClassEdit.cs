@@ -66,7 +66,6 @@ namespace Dravidor.Cooperative.WindowsUI
         /// </summary>
         protected FormGenericClassEdit()
         {
-            components = null;
             InitializeComponent();
             grid.DisableColumnSorting();
             this.SetGrid(grid);
@@ -320,7 +319,7 @@ namespace Dravidor.Cooperative.WindowsUI
             grid.ContextMenuStrip = contextMenuStrip;
         }
 
-        private System.ComponentModel.IContainer components;
+        private System.ComponentModel.IContainer components = null;
 
         protected override void Dispose(bool disposing)
         {
