@@ -75,7 +75,7 @@ namespace Dravidor.Cooperative.Business
                 using (var dr = new SafeDataReader(Db.Command(cn,
                     "SELECT o.id, o.parent_generic_object_id, o.generic_class_id, o.name, c.name AS class_name "
                     + "FROM generic_object o JOIN generic_class c ON c.id = o.generic_class_id "
-                    + "WHERE o.project_id = @projectId AND o.object_type = @type", "@projectId", context.ProjectId, "@type", 0).ExecuteReader()))
+                    + "WHERE o.project_id = @projectId AND o.object_type = @type", "@projectId", context.ProjectId, "@type", GenericObjectType.Project).ExecuteReader()))
                 {
                     while (dr.Read())
                         objects[dr.GetGuid("id")] = (dr.GetGuid("parent_generic_object_id"), dr.GetGuid("generic_class_id") == GenericClass.FOLDER_ID,
