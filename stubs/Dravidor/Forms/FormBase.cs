@@ -30,14 +30,14 @@ namespace Dravidor.Windows.Base
         /// <summary>True appends " - &lt;product&gt;" to the caption.</summary>
         public virtual bool UseFormTextSuffix => true;
 
-        public void BeforeLoading(bool flag = false)
+        public void BeforeLoading(bool disableControls = false)
         {
-            FormExtensions.BeforeLoading(this, flag);
+            FormExtensions.BeforeLoading(this, disableControls);
         }
 
-        public void AfterLoading(bool flag = false)
+        public void AfterLoading(bool disableControls = false)
         {
-            FormExtensions.AfterLoading(this, flag);
+            FormExtensions.AfterLoading(this, disableControls);
         }
 
         /// <summary>Sets the icon on load: by default that of the application's first window.</summary>
